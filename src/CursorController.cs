@@ -1,0 +1,11 @@
+using System.Security.Cryptography.X509Certificates;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class CursorController : MonoBehaviour {
+
+	[RuntimeInitializeOnLoadMethod]
+	static void Init()
+	{
+	}
+}

@@ -1,0 +1,28 @@
+using UnityEngine;
+
+
+/// <summary>
+/// Editor helper: aims this transform at a target and draws a line to it.
+/// </summary>
+public class DebugCameraLookAt : MonoBehaviour 
+{
+	public Transform lookAt;
+	public Color color;
+	
+	void Awake () 
+	{
+	}
+
+	[ContextMenu("Update lookAt")]
+	public void UpdateLookAt()
+	{
+		transform.LookAt(lookAt);
+	}
+
+	void OnDrawGizmos()
+	{
+		Gizmos.color = color;
+		// Throws when lookAt is unassigned.
+		Gizmos.DrawLine(transform.position, lookAt.position);
+	}
+}

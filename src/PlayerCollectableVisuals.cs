@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Visual base for collectable pickups.
+/// </summary>
+public class PlayerCollectableVisuals : PlayerPickupVisuals 
+{
+
+}

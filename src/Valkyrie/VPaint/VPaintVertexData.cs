@@ -1,0 +1,60 @@
+using System;
+using UnityEngine;
+
+namespace Valkyrie.VPaint
+{
+	[Serializable]
+	public class VPaintVertexData
+	{
+		/// <summary>
+		/// identifier and vpaintObject both read and write the single colorer field.
+		/// </summary>
+		public IVPaintIdentifier identifier
+		{
+			get
+			{
+				return this.colorer as IVPaintIdentifier;
+			}
+			set
+			{
+				this.colorer = (value as UnityEngine.Object);
+			}
+		}
+
+		public UnityEngine.Object colorer;
+
+		public VPaintObject vpaintObject
+		{
+			get
+			{
+				return this.colorer as VPaintObject;
+			}
+			set
+			{
+				this.colorer = value;
+			}
+		}
+
+		/// <summary>
+		/// Shares the colorer reference but copies both arrays. transparency must be at least
+		/// colors.Length long.
+		/// </summary>
+		public VPaintVertexData Clone()
+		{
+			VPaintVertexData vpaintVertexData = new VPaintVertexData();
+			vpaintVertexData.colorer = this.colorer;
+			vpaintVertexData.colors = new Color[this.colors.Length];
+			vpaintVertexData.transparency = new float[this.colors.Length];
+			for (int i = 0; i < this.colors.Length; i++)
+			{
+				vpaintVertexData.colors[i] = this.colors[i];
+				vpaintVertexData.transparency[i] = this.transparency[i];
+			}
+			return vpaintVertexData;
+		}
+
+		public Color[] colors;
+
+		public float[] transparency;
+	}
+}
