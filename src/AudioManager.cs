@@ -88,7 +88,7 @@ public class AudioManager
 	/// PlayOneShot lets overlapping effects share one source. The first matching entry wins, and
 	/// the final volume is volume times sfxMultiplier.
 	/// </summary>
-	public static void PlaySFX(Clips.SFX clip, float volume)
+	public static void PlaySFX(Clips.SFX clip, float volume = 1f)
 	{
 		foreach (Clips.SoundEffect soundEffect in AudioManager.clips.sfx)
 		{

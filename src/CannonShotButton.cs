@@ -26,7 +26,7 @@ public class CannonShotButton : MonoBehaviour
 
     void GesturesPad_GestureMade(TouchGesturesPad.Gesture gesture)
     {
-        if (gesture.type == TouchGesturesPad.Gesture.Types.Swipe)
+        if (gesture.type == TouchGesturesPad.Gestures.Swipe)
         {
             // Unsubscribes before firing so one swipe fires only once.
             gesturesPad.GestureMade -= GesturesPad_GestureMade;

@@ -67,7 +67,7 @@ public class CannonTransformController : MonoBehaviour, ICannonController
     {
         float rotation = Cannon.Input.Vertical * (verticalInputSpeed * Cannon.Settings.verticalInputSpeedFactor) * Time.deltaTime;
 
-        cannonBarrelPivot.Rotate(cannonBarrelPivot.right, rotation);
+        cannonBarrelPivot.Rotate(Vector3.right, rotation);
         Vector3 euler = cannonBarrelPivot.localEulerAngles;
 
         if (euler.x > 180)

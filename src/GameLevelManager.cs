@@ -228,9 +228,12 @@ public class GameLevelManager : MonoBehaviour
                 collEnumType = typeof (CF_LettersCollectables_Paris);
                 cutsceneToPlay = Cutscenes.ParisFinished;
                 break;
-            // Only the four arenas here have letter sets. Any other level throws.
+            // Only the four arenas here have letter sets. Any other level (Infinite) has no letters
+            // and no cutscene, and goes straight to the results.
             default :
-                throw new NotImplementedException();
+                MixpanelEvents.EndLevel(GameLevelProgress.Score, GameLevelProgress.Altitude, rank + 1, new string[0]);
+                StartCoroutine (FireLevelEndEvent(levelEndDelay, () => IPanel.Find<ResultsPanel>().Activate()));
+                yield break;
         }
 
         string[] collNames = Enum.GetNames(collEnumType);

@@ -14,7 +14,7 @@ public class LeaderboardsEntry : MonoBehaviour {
     /// <summary>
     /// A null score blanks the row, used for slots past the end of the fetched page.
     /// </summary>
-    public void UpdateTexts(GameUp.GPHighscore highscore, bool highlighted = false)
+    public void UpdateTexts(GPHighscore highscore, bool highlighted = false)
     {
         if(highscore == null)
         {

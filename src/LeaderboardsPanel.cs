@@ -117,7 +117,7 @@ public class LeaderboardsPanel : IPanel
             levelButtons[index].GetComponent<SelectableTransitionStates>().UpdateState(isSelected ? (int)SelectableTransitionStates.States.Selected : (int)SelectableTransitionStates.States.Normal);
         }
 
-        var player = new GameUp.GPHighscore();
+        var player = new GPHighscore();
         if(UserProfile.Current != null)
         {
             player.data.Add("name", UserProfile.Current.Name);

@@ -66,7 +66,7 @@ public class LetterCollectablesHUD : MonoBehaviour
 
     private void PlayerCollectableCollected(PlayerCollectable collectable)
     {
-        if (collectable.collectableType != CollectableType.None)
+        if (collectable.collectableType != CF_CollectableTypes.None)
         {
             CollectLetter(collectable.collectableValue);
         }

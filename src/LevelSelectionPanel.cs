@@ -60,9 +60,10 @@ public class LevelSelectionPanel : PanelWithOverlays
                 continue;
             }
 
-            // Check if the level is locked or is newly unlocked
+            // Check if the level is locked or is newly unlocked; the first arena starts unlocked
 
-            var unlockedState = (UnlockedStates)GameProgress.GetVariable<int>(CF_GameProgression.UnlockedState.ToString() + level.arena.ToString(), (int)UnlockedStates.Locked, SaveDepth.Slot);
+            var defaultState = level.arena == default(CF_GameArenas) ? UnlockedStates.Unlocked : UnlockedStates.Locked;
+            var unlockedState = (UnlockedStates)GameProgress.GetVariable<int>(CF_GameProgression.UnlockedState.ToString() + level.arena.ToString(), (int)defaultState, SaveDepth.Slot);
 
             if(unlockedState == UnlockedStates.Locked)
             {

@@ -152,7 +152,7 @@ public class PlayerAnimationsController : MonoBehaviour, IPlayerController
 	}
 
 	/// <summary>
-	/// Landing results are set as bools that stay true, while idle and LandStart are one-shot
+	/// Landing results are set as bools that stay true, while idle, DownToUp and LandStart are one-shot
 	/// triggers.
 	/// </summary>
 	public virtual void PlayAnimation(CF_CharacterAnimations animation)
@@ -186,6 +186,12 @@ public class PlayerAnimationsController : MonoBehaviour, IPlayerController
 				break;
 			case CF_CharacterAnimations.IdleSelected:
 				animator.SetTrigger(Animator.StringToHash("IdleSelect"));
+				break;
+			case CF_CharacterAnimations.DownToUpSuccess:
+				animator.SetTrigger(Animator.StringToHash("DownToUpSuccess"));
+				break;
+			case CF_CharacterAnimations.DownToUpIdle:
+				animator.SetTrigger(Animator.StringToHash("DownToUpIdle"));
 				break;
 
 			default:

@@ -24,7 +24,7 @@ public class QualityFramerateManager : MonoBehaviour
     /// Resets the sample buffer, registered methods and priority cursor on every call. Methods
     /// registered earlier must be added again.
     /// </summary>
-    public static void InitializeFrameRateManager(bool showDebugCounter)
+    public static void InitializeFrameRateManager(bool showDebugCounter = false)
     {
         if (framerateManager == null)
         {

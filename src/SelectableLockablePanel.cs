@@ -145,7 +145,7 @@ public class SelectableLockablePanel : MonoBehaviour
 
 		foreach(SelectableTransitionStates state in selectedSelectableStates)
 		{
-			state.UpdateState((int)TransitionState.SELECTED);
+			state.UpdateState((int)SelectableTransitionStates.States.Selected);
 		}
 	}
 	
@@ -168,7 +168,7 @@ public class SelectableLockablePanel : MonoBehaviour
 
 		foreach(SelectableTransitionStates state in selectedSelectableStates)
 		{
-			state.UpdateState((int)TransitionState.NORMAL);
+			state.UpdateState((int)SelectableTransitionStates.States.Normal);
 		}
 	}
 	
@@ -194,7 +194,7 @@ public class SelectableLockablePanel : MonoBehaviour
 
 		foreach(SelectableTransitionStates state in lockedSelectableStates)
 		{
-			state.UpdateState((int)TransitionState.SELECTED);
+			state.UpdateState((int)SelectableTransitionStates.States.Selected);
 		}
 	}
 
@@ -218,7 +218,7 @@ public class SelectableLockablePanel : MonoBehaviour
 
 		foreach(SelectableTransitionStates state in lockedSelectableStates)
 		{
-			state.UpdateState((int)TransitionState.NORMAL);
+			state.UpdateState((int)SelectableTransitionStates.States.Normal);
 		}
 	}
 

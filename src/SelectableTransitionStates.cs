@@ -5,6 +5,8 @@ using UnityEngine.UI;
 [RequireComponent(typeof(Selectable))]
 public class SelectableTransitionStates : MonoBehaviour
 {
+	public enum States { Normal, Selected }
+
 	[System.Serializable]
 	public class Transition
 	{

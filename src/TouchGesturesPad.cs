@@ -3,9 +3,12 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 
 /// <summary>
-/// Turns any pointer press on this UI element into a Tap gesture at the press position.
+/// Turns any pointer press on this UI element into a Tap gesture at the press position, and a
+/// release far enough from the press into a Swipe from the press to the release.
 /// </summary>
-public class TouchGesturesPad : MonoBehaviour, IPointerDownHandler {
+public class TouchGesturesPad : MonoBehaviour, IPointerDownHandler, IPointerUpHandler {
+
+	public float minSwipeDistance = 50f;
 
 	public delegate void GesturesDelegate(Gesture gesture);
 	public event GesturesDelegate GestureMade;
@@ -24,11 +27,18 @@ public class TouchGesturesPad : MonoBehaviour, IPointerDownHandler {
 	}
 	
 	public enum Gestures {
-		Tap
+		Tap,
+		Swipe
 	}
 
 	public void OnPointerDown(PointerEventData data) {
 		FireGesture(new Gesture(Gestures.Tap, data.position, data.position));
+	}
+
+	public void OnPointerUp(PointerEventData data) {
+		if (Vector2.Distance(data.pressPosition, data.position) >= minSwipeDistance) {
+			FireGesture(new Gesture(Gestures.Swipe, data.pressPosition, data.position));
+		}
 	}
 	
 	/// <summary>

@@ -90,7 +90,7 @@ namespace Garralia
                     var realProgress = loading.progress / 0.9f;
                     loaderToNotify.LoadingUpdate(realProgress);
                 }
-                yield return loading;
+                yield return null;
             }
 
             // Additive scenes fully load and activate while the main scene is still held.

@@ -1,0 +1,38 @@
+// Stand-in for Unity's Random (not Unity): seedable xorshift128 generator; int Range excludes max, float Range includes it.
+using System;
+
+namespace UnityEngine
+{
+	public static class Random
+	{
+		static uint s0, s1, s2, s3;
+		static int seedValue;
+
+		static Random() { InitState(Environment.TickCount); }
+
+		public static void InitState(int seed)
+		{
+			seedValue = seed;
+			s0 = (uint)seed; s1 = s0 * 1812433253u + 1u; s2 = s1 * 1812433253u + 1u; s3 = s2 * 1812433253u + 1u;
+		}
+
+		public static int seed { get { return seedValue; } set { InitState(value); } }
+
+		static uint Next()
+		{
+			uint t = s0 ^ (s0 << 11);
+			s0 = s1; s1 = s2; s2 = s3;
+			return s3 = s3 ^ (s3 >> 19) ^ t ^ (t >> 8);
+		}
+
+		public static float value { get { return (Next() & 0x7FFFFFu) / 8388607f; } }
+
+		public static float Range(float min, float max) { return min + (max - min) * value; }
+
+		public static int Range(int min, int max)
+		{
+			if (min == max) return min;
+			return min < max ? min + (int)(Next() % (uint)(max - min)) : min - (int)(Next() % (uint)(min - max));
+		}
+	}
+}

@@ -1,0 +1,110 @@
+// Stand-in for Unity's renderers, meshes, materials, textures, sprites, cameras and projectors (not Unity): they keep their values, nothing is drawn.
+using System;
+
+namespace UnityEngine
+{
+	public class Shader : Object
+	{
+		public static Shader Find(string name) { return new Shader { name = name }; }
+	}
+
+	public class Material : Object
+	{
+		public Shader shader;
+		public Color color = Color.white;
+		public Vector2 mainTextureOffset;
+		public Material(Shader shader) { this.shader = shader; }
+		public Material(Material source) { name = source.name; shader = source.shader; color = source.color; mainTextureOffset = source.mainTextureOffset; }
+	}
+
+	public class Texture : Object
+	{
+		public int width, height;
+	}
+
+	public class Texture2D : Texture
+	{
+		public Texture2D(int width, int height) { this.width = width; this.height = height; }
+	}
+
+	public class Sprite : Object
+	{
+		public Texture2D texture { get; private set; }
+		public Rect rect { get; private set; }
+		public Vector2 pivot { get; private set; }
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, rect = rect, pivot = pivot }; }
+	}
+
+	public class Mesh : Object
+	{
+		public Vector3[] vertices = new Vector3[0];
+		public Color[] colors = new Color[0];
+		public Vector2[] uv = new Vector2[0];
+		public int[] triangles = new int[0];
+		public void Clear() { vertices = new Vector3[0]; colors = new Color[0]; uv = new Vector2[0]; triangles = new int[0]; }
+	}
+
+	public class MeshFilter : Component
+	{
+		public Mesh sharedMesh;
+		bool ownMesh;
+
+		/// <summary>As in Unity: the first read gives this filter its own copy of the shared mesh.</summary>
+		public Mesh mesh
+		{
+			get
+			{
+				if (!ownMesh)
+				{
+					Mesh copy = new Mesh();
+					if (sharedMesh != null) { copy.name = sharedMesh.name; copy.vertices = sharedMesh.vertices; copy.colors = sharedMesh.colors; copy.uv = sharedMesh.uv; copy.triangles = sharedMesh.triangles; }
+					sharedMesh = copy; ownMesh = true;
+				}
+				return sharedMesh;
+			}
+			set { sharedMesh = value; ownMesh = true; }
+		}
+	}
+
+	public class Renderer : Component
+	{
+		public bool enabled = true;
+		[SerializeField] Material[] m_Materials = new Material[0];
+		bool ownMaterial;
+
+		public Material sharedMaterial
+		{
+			get { return m_Materials.Length > 0 ? m_Materials[0] : null; }
+			set { if (m_Materials.Length == 0) m_Materials = new Material[1]; m_Materials[0] = value; }
+		}
+
+		public Material[] sharedMaterials
+		{
+			get { return (Material[])m_Materials.Clone(); }
+			set { m_Materials = value == null ? new Material[0] : (Material[])value.Clone(); }
+		}
+
+		/// <summary>As in Unity: the first read gives this renderer its own copy of the first material.</summary>
+		public Material material
+		{
+			get
+			{
+				if (!ownMaterial) { Material m = sharedMaterial; sharedMaterial = m != null ? new Material(m) : new Material((Shader)null); ownMaterial = true; }
+				return sharedMaterial;
+			}
+			set { sharedMaterial = value; ownMaterial = true; }
+		}
+	}
+
+	public class MeshRenderer : Renderer { }
+	public class TrailRenderer : Renderer { }
+	public class LineRenderer : Renderer { }
+
+	public class Projector : Behaviour
+	{
+		public Material material;
+		public float orthographicSize = 10f;
+	}
+
+	public class Camera : Behaviour { }
+}
