@@ -14,6 +14,15 @@ public class PlayerCollectable : PlayerPickup
 	[DropDownString("GetCollectableValueStrings")]
 	public int collectableValue = 0;
 
+	/// <summary>
+	/// The letter names of the collectable type's set, listed by the collectableValue drop-down.
+	/// </summary>
+	string[] GetCollectableValueStrings()
+	{
+		System.Type type = System.Type.GetType(collectableType.ToString());
+		return type != null ? System.Enum.GetNames(type) : new string[0];
+	}
+
 	protected override void Reset()
 	{
 		base.Reset ();

@@ -68,7 +68,6 @@ namespace UnityEngine.EventSystems
 	public abstract class AbstractEventData
 	{
 		protected bool m_Used;
-		public virtual void Reset() { m_Used = false; }
 		public virtual void Use() { m_Used = true; }
 		public virtual bool used { get { return m_Used; } }
 	}
@@ -88,9 +87,8 @@ namespace UnityEngine.EventSystems
 	{
 		public enum InputButton { Left = 0, Right = 1, Middle = 2 }
 
-		public PointerEventData(EventSystem eventSystem) : base(eventSystem) { eligibleForClick = false; pointerId = -1; useDragThreshold = true; }
+		public PointerEventData(EventSystem eventSystem) : base(eventSystem) { eligibleForClick = false; pointerId = -1; }
 
-		public GameObject pointerEnter { get; set; }
 		public GameObject pointerPress { get; set; }
 		public GameObject rawPointerPress { get; set; }
 		public GameObject pointerDrag { get; set; }
@@ -99,10 +97,7 @@ namespace UnityEngine.EventSystems
 		public Vector2 position { get; set; }
 		public Vector2 delta { get; set; }
 		public Vector2 pressPosition { get; set; }
-		public float clickTime { get; set; }
 		public int clickCount { get; set; }
-		public Vector2 scrollDelta { get; set; }
-		public bool useDragThreshold { get; set; }
 		public bool dragging { get; set; }
 		public InputButton button { get; set; }
 		public bool IsPointerMoving() { return delta.sqrMagnitude > 0.0f; }
@@ -131,8 +126,6 @@ namespace UnityEngine.EventSystems
 			return data as T;
 		}
 
-		public static readonly EventFunction<IPointerEnterHandler> pointerEnterHandler = (h, d) => h.OnPointerEnter(ValidateEventData<PointerEventData>(d));
-		public static readonly EventFunction<IPointerExitHandler> pointerExitHandler = (h, d) => h.OnPointerExit(ValidateEventData<PointerEventData>(d));
 		public static readonly EventFunction<IPointerDownHandler> pointerDownHandler = (h, d) => h.OnPointerDown(ValidateEventData<PointerEventData>(d));
 		public static readonly EventFunction<IPointerUpHandler> pointerUpHandler = (h, d) => h.OnPointerUp(ValidateEventData<PointerEventData>(d));
 		public static readonly EventFunction<IPointerClickHandler> pointerClickHandler = (h, d) => h.OnPointerClick(ValidateEventData<PointerEventData>(d));
@@ -141,7 +134,6 @@ namespace UnityEngine.EventSystems
 		public static readonly EventFunction<IEndDragHandler> endDragHandler = (h, d) => h.OnEndDrag(ValidateEventData<PointerEventData>(d));
 		public static readonly EventFunction<ISelectHandler> selectHandler = (h, d) => h.OnSelect(d);
 		public static readonly EventFunction<IDeselectHandler> deselectHandler = (h, d) => h.OnDeselect(d);
-		public static readonly EventFunction<ISubmitHandler> submitHandler = (h, d) => h.OnSubmit(d);
 
 		// Components of an active object that implement T; behaviours only when active and enabled.
 		static List<T> GetEventList<T>(GameObject go) where T : IEventSystemHandler

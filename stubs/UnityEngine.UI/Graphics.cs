@@ -6,19 +6,12 @@ namespace UnityEngine.UI
 	public abstract class Graphic : UIBehaviour
 	{
 		[SerializeField] Color m_Color = Color.white;
-		[SerializeField] bool m_RaycastTarget = true;
 		public virtual Color color { get { return m_Color; } set { m_Color = value; } }
-		public virtual bool raycastTarget { get { return m_RaycastTarget; } set { m_RaycastTarget = value; } }
 		// Unity requires a RectTransform on a Graphic; one is added here when the object has a plain Transform.
 		public RectTransform rectTransform { get { return transform as RectTransform ?? gameObject.AddComponent<RectTransform>(); } }
-		public Canvas canvas { get { return GetComponentInParent<Canvas>(); } }
 	}
 
-	public abstract class MaskableGraphic : Graphic
-	{
-		[SerializeField] bool m_Maskable = true;
-		public bool maskable { get { return m_Maskable; } set { m_Maskable = value; } }
-	}
+	public abstract class MaskableGraphic : Graphic { }
 
 	public class Text : MaskableGraphic
 	{
@@ -53,10 +46,8 @@ namespace UnityEngine.UI
 		[SerializeField] ScaleMode m_UiScaleMode;
 		[SerializeField] Vector2 m_ReferenceResolution = new Vector2(800, 600);
 		[SerializeField] float m_MatchWidthOrHeight;
-		[SerializeField] float m_ScaleFactor = 1f;
 		public ScaleMode uiScaleMode { get { return m_UiScaleMode; } set { m_UiScaleMode = value; } }
 		public Vector2 referenceResolution { get { return m_ReferenceResolution; } set { m_ReferenceResolution = value; } }
 		public float matchWidthOrHeight { get { return m_MatchWidthOrHeight; } set { m_MatchWidthOrHeight = value; } }
-		public float scaleFactor { get { return m_ScaleFactor; } set { m_ScaleFactor = value; } }
 	}
 }

@@ -81,7 +81,6 @@ namespace UnityEngine.UI
 		public SpriteState spriteState { get { return m_SpriteState; } set { m_SpriteState = value; } }
 		public AnimationTriggers animationTriggers { get { return m_AnimationTriggers; } set { m_AnimationTriggers = value; } }
 		public Graphic targetGraphic { get { return m_TargetGraphic; } set { m_TargetGraphic = value; } }
-		public Image image { get { return m_TargetGraphic as Image; } set { m_TargetGraphic = value; } }
 
 		protected bool isPointerInside { get; set; }
 		protected bool isPointerDown { get; set; }
@@ -152,11 +151,8 @@ namespace UnityEngine.UI
 
 	public class Toggle : Selectable, IPointerClickHandler, ISubmitHandler
 	{
-		public enum ToggleTransition { None, Fade }
 		[Serializable] public class ToggleEvent : UnityEvent<bool> { }
 
-		public ToggleTransition toggleTransition = ToggleTransition.Fade;
-		public Graphic graphic;
 		public ToggleEvent onValueChanged = new ToggleEvent();
 		[SerializeField] ToggleGroup m_Group;
 		[SerializeField] bool m_IsOn;

@@ -3,6 +3,7 @@ namespace UnityEngine
 {
 	public class AudioClip : Object
 	{
+		AudioClip() { }
 		public float length { get; private set; }
 
 		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)

@@ -1,18 +1,14 @@
-// Stand-in for Unity's renderers, meshes, materials, textures, sprites, cameras and projectors (not Unity): they keep their values, nothing is drawn.
-using System;
-
+// Stand-in for Unity's renderers, meshes, materials, textures, sprites, fonts, cameras and projectors (not Unity): they keep their values, nothing is drawn.
 namespace UnityEngine
 {
-	public class Shader : Object
-	{
-		public static Shader Find(string name) { return new Shader { name = name }; }
-	}
+	public class Shader : Object { }
 
 	public class Material : Object
 	{
 		public Shader shader;
 		public Color color = Color.white;
 		public Vector2 mainTextureOffset;
+		Material() { }
 		public Material(Shader shader) { this.shader = shader; }
 		public Material(Material source) { name = source.name; shader = source.shader; color = source.color; mainTextureOffset = source.mainTextureOffset; }
 	}
@@ -24,11 +20,17 @@ namespace UnityEngine
 
 	public class Texture2D : Texture
 	{
+		Texture2D() { }
 		public Texture2D(int width, int height) { this.width = width; this.height = height; }
 	}
 
+	public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
+
+	public class Font : Object { }
+
 	public class Sprite : Object
 	{
+		Sprite() { }
 		public Texture2D texture { get; private set; }
 		public Rect rect { get; private set; }
 		public Vector2 pivot { get; private set; }

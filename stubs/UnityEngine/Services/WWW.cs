@@ -3,21 +3,24 @@ using System;
 using System.Net.Http;
 using System.Text;
 using System.Threading;
+using System.Threading.Tasks;
 
 namespace UnityEngine
 {
 	public class WWW : CustomYieldInstruction, IDisposable
 	{
-		static readonly HttpClient client = new HttpClient(new HttpClientHandler { UseProxy = false });
+		static readonly HttpClient client = new HttpClient(new HttpClientHandler { UseProxy = false }) { Timeout = TimeSpan.FromSeconds(10) };
 		readonly CancellationTokenSource cancel = new CancellationTokenSource();
 		volatile bool done;
+		Task fetch;
 
 		public string url { get; private set; }
 		public string error { get; private set; }
 		public byte[] bytes { get; private set; }
 		public string text { get { return bytes == null ? "" : Encoding.UTF8.GetString(bytes); } }
-		public bool isDone { get { return done; } }
-		public override bool keepWaiting { get { return !done; } }
+		/// <summary>Frames are simulated, so a poll waits for the pending answer (at most the 10 s timeout) to keep runs repeatable.</summary>
+		public bool isDone { get { if (!done && fetch != null) fetch.Wait(); return done; } }
+		public override bool keepWaiting { get { return !isDone; } }
 
 		/// <summary>The URL's scheme, host and port are replaced by GAME_WWW_HOST's; its path and query are kept.</summary>
 		public WWW(string url)
@@ -28,12 +31,12 @@ namespace UnityEngine
 			if (string.IsNullOrEmpty(host)) Finish("no network (stand-in)");
 			else if (!Uri.TryCreate(host, UriKind.Absolute, out local) || !local.IsLoopback) Finish("GAME_WWW_HOST must be on this machine (stand-in)");
 			else if (!Uri.TryCreate(url, UriKind.Absolute, out target)) Finish("invalid URL: " + url);
-			else Fetch(new UriBuilder(target) { Scheme = local.Scheme, Host = local.Host, Port = local.Port }.Uri);
+			else fetch = Fetch(new UriBuilder(target) { Scheme = local.Scheme, Host = local.Host, Port = local.Port }.Uri);
 		}
 
 		void Finish(string message) { error = message; done = true; }
 
-		async void Fetch(Uri target)
+		async Task Fetch(Uri target)
 		{
 			try
 			{

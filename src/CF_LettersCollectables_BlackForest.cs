@@ -1,0 +1,7 @@
+public enum CF_LettersCollectables_BlackForest
+{
+	W,
+	A,
+	L,
+	D
+}

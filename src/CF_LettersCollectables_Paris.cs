@@ -1,0 +1,8 @@
+public enum CF_LettersCollectables_Paris
+{
+	P,
+	A,
+	R,
+	I,
+	S
+}

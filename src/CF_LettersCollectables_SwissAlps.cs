@@ -1,0 +1,8 @@
+public enum CF_LettersCollectables_SwissAlps
+{
+	A,
+	L,
+	P,
+	E,
+	N
+}

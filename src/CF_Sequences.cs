@@ -1,0 +1,4 @@
+public enum CF_Sequences
+{
+	CannonFire
+}

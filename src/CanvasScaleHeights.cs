@@ -1,0 +1,5 @@
+public enum CanvasScaleHeights
+{
+	Standalone,
+	MobileDefault
+}

@@ -1,0 +1,5 @@
+public enum CanvasScaleWidths
+{
+	Standalone,
+	MobileDefault
+}
