@@ -1,0 +1,111 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using StandIn;
+using Object = UnityEngine.Object;
+
+/// <summary>
+/// Plays Unity's part: registers the scenes, starts the menu and runs the commands read from
+/// standard input, one per line. Frames run only on "wait"; every other command but "screen" steps
+/// one frame after it (a key press two: down, then up).
+/// </summary>
+public static class Program
+{
+	const string Help = "commands: wait SECONDS | press BUTTON | release BUTTON | axis NAME VALUE | key KEYCODE | click OBJECT | type OBJECT TEXT"
+		+ " | drag OBJECT X1 Y1 X2 Y2 [FRAMES] | focus on|off | joystick [NAME] | screen | quit";
+
+	public static int Main(string[] args)
+	{
+		Host.IsMobile = args.Contains("--mobile");
+		Scenes.RegisterAll();
+		Host.Start("MenuPanels");
+		Host.Step();
+		string line;
+		while (!Host.QuitRequested && (line = Console.ReadLine()) != null)
+		{
+			line = line.Trim();
+			if (line.Length == 0 || line.StartsWith("#")) continue;
+			Console.WriteLine("> " + line);
+			try
+			{
+				if (!Run(line.Split(new[] { ' ' }, 2)[0].ToLowerInvariant(), line.Split(' ').Skip(1).Where(a => a.Length > 0).ToArray(), line)) break;
+			}
+			catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException)
+			{
+				Console.WriteLine("error: bad arguments for '" + line + "' (" + Help + ")");
+			}
+		}
+		return 0;
+	}
+
+	static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+
+	// Runs one command; false ends the session.
+	static bool Run(string command, string[] a, string line)
+	{
+		switch (command)
+		{
+			case "quit": return false;
+			case "screen": Screen(); return true;
+			case "wait": Host.Run(F(a[0])); return true;
+			case "press": Host.SetButton(a[0], true); break;
+			case "release": Host.SetButton(a[0], false); break;
+			case "axis": Host.SetAxis(a[0], F(a[1])); break;
+			case "key":
+				Host.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), a[0], true));
+				Host.Step();
+				break;
+			case "click":
+				if (!Host.Click(a[0])) Console.WriteLine("error: no clickable active object '" + a[0] + "'");
+				break;
+			case "type":
+				if (a.Length < 1 || !Host.Type(a[0], line.Substring(line.IndexOf(a[0], 4) + a[0].Length).Trim()))
+					Console.WriteLine("error: no active input field '" + (a.Length > 0 ? a[0] : "") + "'");
+				break;
+			case "drag":
+				if (!Host.Drag(a[0], new Vector2(F(a[1]), F(a[2])), new Vector2(F(a[3]), F(a[4])), a.Length > 5 ? int.Parse(a[5]) : 10))
+					Console.WriteLine("error: nothing to drag at '" + a[0] + "'");
+				break;
+			case "focus": Host.SendApplicationFocus(a[0] == "on"); break;
+			case "joystick": Host.SetJoystickNames(a); break;
+			default:
+				Console.WriteLine("error: unknown command '" + command + "' (" + Help + ")");
+				return true;
+		}
+		Host.Step();
+		return true;
+	}
+
+	static string V(Vector3 v) { return string.Format(CultureInfo.InvariantCulture, "({0:0.0}, {1:0.0}, {2:0.0})", v.x, v.y, v.z); }
+
+	// Where the level stands: the camera tour, the cannon's aim, the player's flight or landing.
+	static string State()
+	{
+		var overview = LevelOverviewManager.instance;
+		var cannon = Object.FindObjectOfType<Cannon>();
+		var p = Scenes.ScenePlayer;
+		if (overview && overview.gameObject.activeInHierarchy) return "view: camera tour";
+		if (p && p.Initialized && (p.Transform.enabled || p.IsLanding || p.IsLanded))
+			return (p.IsLanded ? "player: landed at " : "player: flying at ") + V(p.cachedTransform.position) + ", speed "
+				+ p.Transform.CurrentSpeed.ToString("0.0", CultureInfo.InvariantCulture) + (Time.timeScale == 0 ? " (paused)" : "");
+		if (cannon && cannon.Input.enabled)
+			return "cannon: aiming, turned " + V(cannon.cachedTransform.localEulerAngles) + ", barrel " + V(cannon.Transform.cannonBarrelPivot.localEulerAngles)
+				+ ", predicted path ends at " + V(cannon.GetComponentInChildren<CannonPredictionLineController>().endPoint);
+		return "view: " + SceneManager.GetActiveScene().name + (Time.timeScale == 0 ? " (paused)" : "");
+	}
+
+	// What the screen shows: the UI per root, the active panels, the HUD's score, time and altitude.
+	static void Screen()
+	{
+		Console.WriteLine("--- screen at " + Time.time.ToString("0.00", CultureInfo.InvariantCulture) + "s ---");
+		foreach (string l in Host.Describe()) Console.WriteLine(l);
+		var panels = Object.FindObjectsOfType<IPanel>().Select(p => p.GetName() + (p.IsActivated ? "" : " (" + p.State + ")"));
+		Console.WriteLine("panels: " + string.Join(", ", panels));
+		Console.WriteLine(State());
+		if (Scenes.ScoreText != null)
+			Console.WriteLine("HUD" + (Scenes.ScoreText.gameObject.activeInHierarchy ? "" : " (hidden)") + ": score " + Scenes.ScoreText.text
+				+ ", time " + Scenes.TimeText.text + ", altitude " + Scenes.AltitudeText.text);
+	}
+}
