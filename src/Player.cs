@@ -69,8 +69,6 @@ public class Player : MonoBehaviour
 
 	public static Player Retrieve(int id)
 	{
-		// Drops players destroyed without OnDestroy (a test host's reset).
-		players.RemoveAll(p => p == null);
 		foreach (Player player in players)
 		{
 			if (player.id == id && player.autoInitialize)
