@@ -17,7 +17,7 @@ public class PlayerCollectable : PlayerPickup
 	/// <summary>
 	/// The letter names of the collectable type's set, listed by the collectableValue drop-down.
 	/// </summary>
-	string[] GetCollectableValueStrings()
+	protected string[] GetCollectableValueStrings()
 	{
 		System.Type type = System.Type.GetType(collectableType.ToString());
 		return type != null ? System.Enum.GetNames(type) : new string[0];

@@ -114,8 +114,8 @@ namespace Garralia
             }
 
             loading.allowSceneActivation = true;
-            // This runs in the same frame activation is allowed, before the scene has finished
-            // activating.
+            // The scene can only be made active once it has finished activating.
+            while (!loading.isDone) { yield return null; }
             SceneManager.SetActiveScene(SceneManager.GetSceneByName(sceneToLoad));
 
             loaderToNotify = null;

@@ -15,6 +15,8 @@ public static partial class Scenes
 	static void InGameSetup()
 	{
 		Go("EventSystem").Add<EventSystem>();
+		// Before GameLevelManager, whose Start sends the level-start event with this id.
+		Go("CreateUniqueId").Add<CreateUniqueId>();
 		// The rig waits high above the arena until the cannon takes its body.
 		var player = ScenePlayer = PlayerRig(Go("PlayerRig").At(0, 500, 0));
 		var manager = Add<GameLevelManager>("GameLevelManager", null);
@@ -96,7 +98,6 @@ public static partial class Scenes
 			Text("Message", disconnected.transform, "Controller disconnected");
 			Btn("ControllerCancel", disconnected.transform, disconnected.CancelPanel);
 		}
-		Go("CreateUniqueId").Add<CreateUniqueId>();
 		Go("MixpanelTracker").Add<MixpanelTracker>();
 	}
 

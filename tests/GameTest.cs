@@ -1,0 +1,82 @@
+// Base of every test. Its constructor gives the test a fresh temporary folder for PlayerPrefs (GAME_DATA_DIR, see
+// DataDir), no WWW host (GAME_WWW_HOST unset), a reset stand-in engine (Host.Reset) and the static fields of the game
+// (Game assembly) and of the GameUp and I2.Loc stand-ins put back as they were before the first test: values set back,
+// collections (also nested ones) refilled with what they held. StartGame(mobile) starts the program as start/ does:
+// registers start's scene builders and loads the menu scene. Dispose deletes the folder. Tests run one at a time.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using StandIn;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public abstract class GameTest : IDisposable
+{
+	static List<Action> restore;
+	protected readonly string DataDir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+
+	protected GameTest()
+	{
+		Directory.CreateDirectory(DataDir);
+		Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
+		Environment.SetEnvironmentVariable("GAME_WWW_HOST", null);
+		Host.Reset();
+		if (restore == null) restore = Snapshot();
+		foreach (Action a in restore) a();
+	}
+
+	protected void StartGame(bool mobile = false)
+	{
+		Host.IsMobile = mobile;
+		Scenes.RegisterAll();
+		Host.Start("MenuPanels");
+	}
+
+	public virtual void Dispose()
+	{
+		try { Directory.Delete(DataDir, true); } catch (IOException) { }
+	}
+
+	static List<Action> Snapshot()
+	{
+		var actions = new List<Action>();
+		var types = typeof(GameProgress).Assembly.GetTypes()
+			.Concat(typeof(Host).Assembly.GetTypes().Where(t => t.Namespace == "GameUp" || t.Namespace == "I2.Loc"));
+		foreach (Type t in types.Where(t => !t.ContainsGenericParameters))
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+			{
+				if (f.IsLiteral) continue;
+				object value = f.GetValue(null);
+				Action contents = Contents(value);
+				if (!f.IsInitOnly) actions.Add(() => f.SetValue(null, value));
+				if (contents != null) actions.Add(contents);
+			}
+		return actions;
+	}
+
+	// Puts a collection's snapshot contents back (arrays element by element), then those of collections inside it.
+	static Action Contents(object value)
+	{
+		if (value is Array array)
+		{
+			var copy = (Array)array.Clone();
+			return () => Array.Copy(copy, array, copy.Length);
+		}
+		Type c = value?.GetType().GetInterfaces().FirstOrDefault(i => i.IsGenericType && i.GetGenericTypeDefinition() == typeof(ICollection<>));
+		if (c == null || (bool)c.GetProperty("IsReadOnly").GetValue(value)) return null;
+		object[] items = ((IEnumerable)value).Cast<object>().ToArray();
+		MethodInfo clear = c.GetMethod("Clear"), add = c.GetMethod("Add");
+		Action[] inner = items.Select(i => i != null && i.GetType().IsGenericType && i.GetType().GetGenericTypeDefinition() == typeof(KeyValuePair<,>)
+			? i.GetType().GetProperty("Value").GetValue(i) : i).Select(Contents).Where(a => a != null).ToArray();
+		return () =>
+		{
+			clear.Invoke(value, null);
+			foreach (object i in items) add.Invoke(value, new[] { i });
+			foreach (Action a in inner) a();
+		};
+	}
+}
