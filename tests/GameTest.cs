@@ -5,10 +5,14 @@
 // registers start's scene builders and loads the menu scene. Dispose deletes the folder. Tests run one at a time.
 using System;
 using System.Collections;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
+using System.Threading;
 using StandIn;
 using Xunit;
 
@@ -34,6 +38,33 @@ public abstract class GameTest : IDisposable
 		Host.IsMobile = mobile;
 		Scenes.RegisterAll();
 		Host.Start("MenuPanels");
+	}
+
+	// A local listener that WWW is pointed at (GAME_WWW_HOST); it queues each request's path and query.
+	protected static HttpListener Listen(ConcurrentQueue<string> received)
+	{
+		var free = new TcpListener(IPAddress.Loopback, 0);
+		free.Start();
+		int port = ((IPEndPoint)free.LocalEndpoint).Port;
+		free.Stop();
+		var http = new HttpListener();
+		http.Prefixes.Add("http://127.0.0.1:" + port + "/");
+		http.Start();
+		new Thread(() =>
+		{
+			try
+			{
+				while (true)
+				{
+					HttpListenerContext c = http.GetContext();
+					received.Enqueue(c.Request.RawUrl);
+					c.Response.Close();
+				}
+			}
+			catch (Exception) { }
+		}) { IsBackground = true }.Start();
+		Environment.SetEnvironmentVariable("GAME_WWW_HOST", "http://127.0.0.1:" + port);
+		return http;
 	}
 
 	public virtual void Dispose()

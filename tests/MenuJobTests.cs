@@ -5,7 +5,6 @@ using System.Collections.Concurrent;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Text.Json;
 using System.Threading;
@@ -238,30 +237,10 @@ public partial class MenuJobTests : GameTest
 	[Fact]
 	public void LevelStartAndEndEventsReachTheAnalyticsServiceAndAttributionStarts()
 	{
-		var free = new TcpListener(IPAddress.Loopback, 0);
-		free.Start();
-		int port = ((IPEndPoint)free.LocalEndpoint).Port;
-		free.Stop();
-		var http = new HttpListener();
-		http.Prefixes.Add("http://127.0.0.1:" + port + "/");
-		http.Start();
 		var received = new ConcurrentQueue<string>();
-		new Thread(() =>
-		{
-			try
-			{
-				while (true)
-				{
-					HttpListenerContext c = http.GetContext();
-					received.Enqueue(c.Request.RawUrl);
-					c.Response.Close();
-				}
-			}
-			catch (Exception) { }
-		}) { IsBackground = true }.Start();
+		HttpListener http = Listen(received);
 		try
 		{
-			Environment.SetEnvironmentVariable("GAME_WWW_HOST", "http://127.0.0.1:" + port);
 			string log = Log(() => { StartGame(); Host.Step(); });
 			Assert.Contains("[AppsFlyer] trackAppLaunch", log);
 			PlayToResults();

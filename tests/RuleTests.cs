@@ -4,7 +4,6 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Text.Json;
 using System.Threading;
@@ -198,30 +197,10 @@ public class RuleTests : GameTest
 	[Fact]
 	public void AnalyticsEventsNeedATokenAndLowerCaseTheirKeys()
 	{
-		var listener = new TcpListener(IPAddress.Loopback, 0);
-		listener.Start();
-		int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-		listener.Stop();
-		var http = new HttpListener();
-		http.Prefixes.Add("http://127.0.0.1:" + port + "/");
-		http.Start();
 		var received = new ConcurrentQueue<string>();
-		new Thread(() =>
-		{
-			try
-			{
-				while (true)
-				{
-					HttpListenerContext c = http.GetContext();
-					received.Enqueue(c.Request.RawUrl);
-					c.Response.Close();
-				}
-			}
-			catch (Exception) { }
-		}) { IsBackground = true }.Start();
+		HttpListener http = Listen(received);
 		try
 		{
-			Environment.SetEnvironmentVariable("GAME_WWW_HOST", "http://127.0.0.1:" + port);
 			MixpanelEvents.EndLevel(1, 1f, 1, new string[0]);
 			Assert.Null(GameObject.Find("[Mixpanel Monobehaviour]"));
 			MixpanelEvents.StartGame();
