@@ -7,7 +7,6 @@ using System.Linq;
 using System.Net;
 using System.Text;
 using System.Text.Json;
-using System.Threading;
 using StandIn;
 using UnityEngine;
 using UnityEngine.SceneManagement;
