@@ -14,7 +14,7 @@ using Object = UnityEngine.Object;
 public static class Program
 {
 	const string Help = "commands: wait SECONDS | press BUTTON | release BUTTON | axis NAME VALUE | key KEYCODE | click OBJECT | type OBJECT TEXT"
-		+ " | drag OBJECT X1 Y1 X2 Y2 [FRAMES] | focus on|off | joystick [NAME] | screen | quit";
+		+ " | drag OBJECT X1 Y1 X2 Y2 [FRAMES] | touch X Y | focus on|off | joystick [NAME] | screen | quit";
 
 	public static int Main(string[] args)
 	{
@@ -67,6 +67,11 @@ public static class Program
 			case "drag":
 				if (!Host.Drag(a[0], new Vector2(F(a[1]), F(a[2])), new Vector2(F(a[3]), F(a[4])), a.Length > 5 ? int.Parse(a[5]) : 10))
 					Console.WriteLine("error: nothing to drag at '" + a[0] + "'");
+				break;
+			case "touch":
+				Host.SetTouches(new Touch { position = new Vector2(F(a[0]), F(a[1])), tapCount = 1 });
+				Host.Step();
+				Host.SetTouches();
 				break;
 			case "focus": Host.SendApplicationFocus(a[0] == "on"); break;
 			case "joystick": Host.SetJoystickNames(a); break;
