@@ -73,7 +73,11 @@ public static class Program
 				Host.Step();
 				Host.SetTouches();
 				break;
-			case "focus": Host.SendApplicationFocus(a[0] == "on"); break;
+			case "focus":
+				// A mobile player going to the background is also paused, as Unity's mobile players do.
+				Host.SendApplicationFocus(a[0] == "on");
+				if (Host.IsMobile) Host.SendApplicationPause(a[0] != "on");
+				break;
 			case "joystick": Host.SetJoystickNames(a); break;
 			default:
 				Console.WriteLine("error: unknown command '" + command + "' (" + Help + ")");

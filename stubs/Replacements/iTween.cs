@@ -5,15 +5,12 @@ using UnityEngine;
 
 public class iTween : MonoBehaviour
 {
-	// Families of three (In, Out, InOut) in this order, then linear and spring.
+	// Families of three (In, Out, InOut): value / 3 is the family (quad, cubic, quart, quint, sine, expo, circ, bounce, back), value % 3 the kind; then linear.
 	public enum EaseType
 	{
-		easeInQuad, easeOutQuad, easeInOutQuad, easeInCubic, easeOutCubic, easeInOutCubic,
-		easeInQuart, easeOutQuart, easeInOutQuart, easeInQuint, easeOutQuint, easeInOutQuint,
-		easeInSine, easeOutSine, easeInOutSine, easeInExpo, easeOutExpo, easeInOutExpo,
-		easeInCirc, easeOutCirc, easeInOutCirc, easeInBounce, easeOutBounce, easeInOutBounce,
-		easeInBack, easeOutBack, easeInOutBack, easeInElastic, easeOutElastic, easeInOutElastic,
-		linear, spring
+		easeInQuad, easeOutQuad, easeInCubic = 3, easeInOutCubic = 5,
+		easeOutSine = 13, easeOutExpo = 16, easeOutBounce = 22, easeInBack = 24, easeOutBack,
+		linear
 	}
 
 	static readonly System.Random shakeRandom = new System.Random(1);
@@ -178,7 +175,6 @@ public class iTween : MonoBehaviour
 	{
 		if (p >= 1f) return 1f;
 		if (e == EaseType.linear) return p;
-		if (e == EaseType.spring) return (float)((Math.Sin(p * Math.PI * (0.2 + 2.5 * p * p * p)) * Math.Pow(1 - p, 2.2) + p) * (1 + 1.2 * (1 - p)));
 		int family = (int)e / 3, kind = (int)e % 3;
 		if (kind == 0) return In(family, p);
 		if (kind == 1) return 1f - In(family, 1f - p);
@@ -190,13 +186,11 @@ public class iTween : MonoBehaviour
 	{
 		switch (family)
 		{
-			case 0: case 1: case 2: case 3: return (float)Math.Pow(t, family + 2);
+			case 0: case 1: return (float)Math.Pow(t, family + 2);
 			case 4: return 1f - (float)Math.Cos(t * Math.PI / 2);
 			case 5: return t <= 0f ? 0f : (float)Math.Pow(2, 10 * (t - 1));
-			case 6: return 1f - (float)Math.Sqrt(1 - t * t);
 			case 7: return 1f - OutBounce(1f - t);
-			case 8: return t * t * (2.70158f * t - 1.70158f);
-			default: return t <= 0f ? 0f : -(float)(Math.Pow(2, 10 * (t - 1)) * Math.Sin((t - 1.075) * 2 * Math.PI / 0.3));
+			default: return t * t * (2.70158f * t - 1.70158f);
 		}
 	}
 

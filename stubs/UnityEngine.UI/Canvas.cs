@@ -1,16 +1,12 @@
 // Stand-in for Unity's Canvas, CanvasGroup, RenderMode and RectTransformUtility (not Unity): stored values, no rendering.
 namespace UnityEngine
 {
-	public enum RenderMode { ScreenSpaceOverlay = 0, ScreenSpaceCamera = 1, WorldSpace = 2 }
+	public enum RenderMode { ScreenSpaceOverlay = 0 }
 
 	public sealed class Canvas : Behaviour
 	{
 		[SerializeField] RenderMode m_RenderMode;
-		[SerializeField] int m_SortingOrder;
-		[SerializeField] float m_ScaleFactor = 1f;
 		public RenderMode renderMode { get { return m_RenderMode; } set { m_RenderMode = value; } }
-		public int sortingOrder { get { return m_SortingOrder; } set { m_SortingOrder = value; } }
-		public float scaleFactor { get { return m_ScaleFactor; } set { m_ScaleFactor = value; } }
 	}
 
 	/// <summary>interactable false makes Selectables below it non-interactable; blocksRaycasts false keeps the pointer (Host.Click) from reaching them.</summary>

@@ -22,19 +22,14 @@ namespace UnityEngine.EventSystems
 		public static EventSystem current
 		{
 			get { s_Systems.RemoveAll(e => e == null); return s_Systems.Count > 0 ? s_Systems[0] : null; }
-			set { if (value == null) return; s_Systems.Remove(value); s_Systems.Insert(0, value); }
 		}
 
-		[SerializeField] GameObject m_FirstSelected;
-		[SerializeField] bool m_sendNavigationEvents = true;
 		[SerializeField] int m_DragThreshold = 5;
 		GameObject m_CurrentSelected;
 		bool m_SelectionGuard;
 
-		public GameObject firstSelectedGameObject { get { return m_FirstSelected; } set { m_FirstSelected = value; } }
 		public GameObject currentSelectedGameObject { get { return m_CurrentSelected; } }
-		public bool sendNavigationEvents { get { return m_sendNavigationEvents; } set { m_sendNavigationEvents = value; } }
-		public int pixelDragThreshold { get { return m_DragThreshold; } set { m_DragThreshold = value; } }
+		public int pixelDragThreshold { get { return m_DragThreshold; } }
 		public bool alreadySelecting { get { return m_SelectionGuard; } }
 
 		public void SetSelectedGameObject(GameObject selected) { SetSelectedGameObject(selected, new BaseEventData(this)); }
@@ -56,56 +51,32 @@ namespace UnityEngine.EventSystems
 
 		protected override void OnEnable() { base.OnEnable(); if (!s_Systems.Contains(this)) s_Systems.Add(this); }
 		protected override void OnDisable() { s_Systems.Remove(this); base.OnDisable(); }
-
-		// The input module selects firstSelectedGameObject when it activates.
-		protected override void Start()
-		{
-			base.Start();
-			if (m_CurrentSelected == null && m_FirstSelected != null) SetSelectedGameObject(m_FirstSelected);
-		}
 	}
 
-	public abstract class AbstractEventData
+	public class BaseEventData
 	{
-		protected bool m_Used;
-		public virtual void Use() { m_Used = true; }
-		public virtual bool used { get { return m_Used; } }
-	}
-
-	public class BaseEventData : AbstractEventData
-	{
-		readonly EventSystem m_EventSystem;
-		public BaseEventData(EventSystem eventSystem) { m_EventSystem = eventSystem; }
-		public GameObject selectedObject
-		{
-			get { return m_EventSystem != null ? m_EventSystem.currentSelectedGameObject : null; }
-			set { if (m_EventSystem != null) m_EventSystem.SetSelectedGameObject(value, this); }
-		}
+		public BaseEventData(EventSystem eventSystem) { }
 	}
 
 	public class PointerEventData : BaseEventData
 	{
-		public enum InputButton { Left = 0, Right = 1, Middle = 2 }
+		public enum InputButton { Left = 0, Right = 1 }
 
 		public PointerEventData(EventSystem eventSystem) : base(eventSystem) { eligibleForClick = false; pointerId = -1; }
 
 		public GameObject pointerPress { get; set; }
-		public GameObject rawPointerPress { get; set; }
 		public GameObject pointerDrag { get; set; }
 		public bool eligibleForClick { get; set; }
 		public int pointerId { get; set; }
 		public Vector2 position { get; set; }
 		public Vector2 delta { get; set; }
 		public Vector2 pressPosition { get; set; }
-		public int clickCount { get; set; }
 		public bool dragging { get; set; }
 		public InputButton button { get; set; }
 		public bool IsPointerMoving() { return delta.sqrMagnitude > 0.0f; }
 	}
 
 	public interface IEventSystemHandler { }
-	public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
-	public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
 	public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
 	public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
 	public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
@@ -114,7 +85,6 @@ namespace UnityEngine.EventSystems
 	public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
 	public interface ISelectHandler : IEventSystemHandler { void OnSelect(BaseEventData eventData); }
 	public interface IDeselectHandler : IEventSystemHandler { void OnDeselect(BaseEventData eventData); }
-	public interface ISubmitHandler : IEventSystemHandler { void OnSubmit(BaseEventData eventData); }
 
 	public static class ExecuteEvents
 	{

@@ -16,8 +16,6 @@ namespace UnityEngine.Events
 		List<Delegate> Calls { get { return m_Calls ?? (m_Calls = new List<Delegate>()); } }
 
 		protected void AddCall(Delegate call) { if (call != null) Calls.Add(call); }
-		protected void RemoveCall(Delegate call) { Calls.Remove(call); }
-		public void RemoveAllListeners() { Calls.Clear(); }
 		// A copy, so listeners may add or remove listeners while the event runs.
 		protected Delegate[] Snapshot() { return Calls.ToArray(); }
 	}
@@ -26,7 +24,6 @@ namespace UnityEngine.Events
 	public class UnityEvent : UnityEventBase
 	{
 		public void AddListener(UnityAction call) { AddCall(call); }
-		public void RemoveListener(UnityAction call) { RemoveCall(call); }
 		public void Invoke() { foreach (var d in Snapshot()) ((UnityAction)d)(); }
 	}
 
@@ -34,15 +31,12 @@ namespace UnityEngine.Events
 	public abstract class UnityEvent<T0> : UnityEventBase
 	{
 		public void AddListener(UnityAction<T0> call) { AddCall(call); }
-		public void RemoveListener(UnityAction<T0> call) { RemoveCall(call); }
 		public void Invoke(T0 arg0) { foreach (var d in Snapshot()) ((UnityAction<T0>)d)(arg0); }
 	}
 
 	[Serializable]
 	public abstract class UnityEvent<T0, T1> : UnityEventBase
 	{
-		public void AddListener(UnityAction<T0, T1> call) { AddCall(call); }
-		public void RemoveListener(UnityAction<T0, T1> call) { RemoveCall(call); }
 		public void Invoke(T0 arg0, T1 arg1) { foreach (var d in Snapshot()) ((UnityAction<T0, T1>)d)(arg0, arg1); }
 	}
 }

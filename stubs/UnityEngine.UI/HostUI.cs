@@ -36,11 +36,10 @@ namespace StandIn
 		static PointerEventData Press(GameObject go, Vector2 position, int pointerId)
 		{
 			var es = EventSystem.current;
-			var data = new PointerEventData(es) { position = position, pressPosition = position, pointerId = pointerId, clickCount = 1, eligibleForClick = true, button = PointerEventData.InputButton.Left };
+			var data = new PointerEventData(es) { position = position, pressPosition = position, pointerId = pointerId, eligibleForClick = true, button = PointerEventData.InputButton.Left };
 			// Pressing elsewhere than the selection clears it, then a Selectable selects itself on pointer down.
 			if (es != null && ExecuteEvents.GetEventHandler<ISelectHandler>(go) != es.currentSelectedGameObject) es.SetSelectedGameObject(null, data);
 			data.pointerPress = ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerDownHandler) ?? ExecuteEvents.GetEventHandler<IPointerClickHandler>(go);
-			data.rawPointerPress = go;
 			return data;
 		}
 
@@ -97,7 +96,6 @@ namespace StandIn
 					ExecuteEvents.Execute(data.pointerPress, data, ExecuteEvents.pointerUpHandler);
 					data.eligibleForClick = false;
 					data.pointerPress = null;
-					data.rawPointerPress = null;
 				}
 				ExecuteEvents.Execute(data.pointerDrag, data, ExecuteEvents.dragHandler);
 			}

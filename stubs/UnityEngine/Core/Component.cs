@@ -12,7 +12,6 @@ namespace UnityEngine
 
 		public GameObject gameObject { get { return gameObjectField; } }
 		public Transform transform { get { return gameObjectField?.transform; } }
-		public bool CompareTag(string tag) { return gameObject.CompareTag(tag); }
 
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
@@ -53,17 +52,12 @@ namespace UnityEngine
 		public void StopCoroutine(Coroutine routine) { if (routine != null && routine.owner == this) Engine.Stop(routine); }
 		public void StopCoroutine(IEnumerator routine) { foreach (var c in Engine.coroutines.Where(c => c.owner == this && c.routine == routine).ToArray()) Engine.Stop(c); }
 		public void StopCoroutine(string methodName) { foreach (var c in Engine.coroutines.Where(c => c.owner == this && c.method == methodName).ToArray()) Engine.Stop(c); }
-		public void StopAllCoroutines() { Engine.StopAll(this); }
 
 		public void Invoke(string methodName, float time)
 		{
 			if (Engine.FindMethod(GetType(), methodName, 0) == null) { Debug.LogError("Trying to Invoke method: " + GetType().Name + "." + methodName + " couldn't be called."); return; }
 			Engine.invokes.Add(new Engine.Timer { target = this, method = methodName, due = Time.timeD + time });
 		}
-
-		public void CancelInvoke() { Engine.invokes.RemoveAll(i => i.target == this); }
-		public void CancelInvoke(string methodName) { Engine.invokes.RemoveAll(i => i.target == this && i.method == methodName); }
-		public bool IsInvoking(string methodName) { return Engine.invokes.Any(i => i.target == this && i.method == methodName); }
 	}
 
 	public class ScriptableObject : Object

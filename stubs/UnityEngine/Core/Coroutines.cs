@@ -16,12 +16,9 @@ namespace UnityEngine
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
 	public sealed class WaitForFixedUpdate : YieldInstruction { }
 
-	public abstract class CustomYieldInstruction : IEnumerator
+	public abstract class CustomYieldInstruction
 	{
 		public abstract bool keepWaiting { get; }
-		public object Current { get { return null; } }
-		public bool MoveNext() { return keepWaiting; }
-		public void Reset() { }
 	}
 
 	public sealed class WaitWhile : CustomYieldInstruction
@@ -29,13 +26,6 @@ namespace UnityEngine
 		readonly Func<bool> predicate;
 		public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
 		public override bool keepWaiting { get { return predicate(); } }
-	}
-
-	public sealed class WaitUntil : CustomYieldInstruction
-	{
-		readonly Func<bool> predicate;
-		public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-		public override bool keepWaiting { get { return !predicate(); } }
 	}
 
 	public sealed class Coroutine : YieldInstruction
@@ -57,7 +47,6 @@ namespace UnityEngine
 		internal float progressField;
 		public bool isDone { get { return done; } }
 		public float progress { get { return progressField; } }
-		public int priority { get; set; }
 		public bool allowSceneActivation { get; set; } = true;
 	}
 }

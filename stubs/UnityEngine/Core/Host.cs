@@ -12,13 +12,11 @@ namespace StandIn
 	public static partial class Host
 	{
 		public static bool QuitRequested { get; internal set; }
-		public static Exception LastException { get; private set; }
 		public static int ExceptionCount { get; private set; }
 
 		// A script's exception: printed as Unity's console would, counted, and the loop goes on.
 		internal static void ReportException(Exception e)
 		{
-			LastException = e;
 			ExceptionCount++;
 			string stack = e.StackTrace ?? "";
 			int cut = stack.IndexOf("   at System.Reflection.", StringComparison.Ordinal);
@@ -110,7 +108,6 @@ namespace StandIn
 			Resources.Reset();
 			Time.Reset();
 			QuitRequested = false;
-			LastException = null;
 			ExceptionCount = 0;
 			Input.ResetState();
 			PlayerPrefs.Reload();

@@ -18,7 +18,6 @@ namespace UnityEngine
 		public static float unscaledDeltaTime { get { return FrameTime; } }
 		public static float realtimeSinceStartup { get { return (float)unscaled; } }
 		public static float fixedDeltaTime { get; set; } = 0.02f;
-		public static int frameCount { get { return frames; } }
 		public static float timeScale { get { return scale; } set { scale = Math.Max(0f, value); } }
 
 		internal static void Reset()

@@ -79,11 +79,6 @@ namespace UnityEngine
 			rotation = Quaternion.AngleAxis(angle, worldAxis) * rotation;
 		}
 
-		public void Translate(Vector3 translation, Space relativeTo = Space.Self)
-		{
-			position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
-		}
-
 		public void LookAt(Transform target)
 		{
 			Vector3 d = target.position - position;

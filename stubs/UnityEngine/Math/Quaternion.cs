@@ -24,7 +24,6 @@ namespace UnityEngine
 				return cx > 1e-5 ? new Vector3(Deg360(ex), Deg360(Math.Atan2(m02, m22)), Deg360(Math.Atan2(m10, m11)))
 					: new Vector3(Deg360(ex), Deg360(Math.Atan2(-m20, m00)), 0f);
 			}
-			set { this = Euler(value); }
 		}
 
 		static float Deg360(double rad)
@@ -123,8 +122,6 @@ namespace UnityEngine
 			return v + 2f * q.w * c + 2f * Vector3.Cross(u, c);
 		}
 
-		public static bool operator ==(Quaternion a, Quaternion b) { return Dot(a, b) > 0.999999f; }
-		public static bool operator !=(Quaternion a, Quaternion b) { return !(a == b); }
 
 		public bool Equals(Quaternion o) { return x.Equals(o.x) && y.Equals(o.y) && z.Equals(o.z) && w.Equals(o.w); }
 		public override bool Equals(object o) { return o is Quaternion && Equals((Quaternion)o); }

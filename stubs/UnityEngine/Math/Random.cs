@@ -6,17 +6,13 @@ namespace UnityEngine
 	public static class Random
 	{
 		static uint s0, s1, s2, s3;
-		static int seedValue;
 
 		static Random() { InitState(Environment.TickCount); }
 
 		public static void InitState(int seed)
 		{
-			seedValue = seed;
 			s0 = (uint)seed; s1 = s0 * 1812433253u + 1u; s2 = s1 * 1812433253u + 1u; s3 = s2 * 1812433253u + 1u;
 		}
-
-		public static int seed { get { return seedValue; } set { InitState(value); } }
 
 		static uint Next()
 		{

@@ -47,7 +47,6 @@ namespace UnityEngine
 
 	public class BoxCollider : Collider
 	{
-		public Vector3 center;
 		public Vector3 size = Vector3.one;
 
 		// Axis-aligned box enclosing the eight transformed corners (position, rotation, scale of the hierarchy).
@@ -55,9 +54,9 @@ namespace UnityEngine
 		{
 			get
 			{
-				Bounds b = new Bounds(transform.TransformPoint(center), Vector3.zero);
+				Bounds b = new Bounds(transform.TransformPoint(Vector3.zero), Vector3.zero);
 				for (int i = 0; i < 8; i++)
-					b.Encapsulate(transform.TransformPoint(center + Vector3.Scale(size * 0.5f, new Vector3((i & 1) * 2 - 1, (i & 2) - 1, (i & 4) / 2 - 1))));
+					b.Encapsulate(transform.TransformPoint(Vector3.Scale(size * 0.5f, new Vector3((i & 1) * 2 - 1, (i & 2) - 1, (i & 4) / 2 - 1))));
 				return b;
 			}
 		}
@@ -65,7 +64,6 @@ namespace UnityEngine
 
 	public class SphereCollider : Collider
 	{
-		public Vector3 center;
 		public float radius = 0.5f;
 
 		public override Bounds bounds { get { Vector3 c; float r; Sphere(out c, out r); return new Bounds(c, Vector3.one * (2f * r)); } }
@@ -73,7 +71,7 @@ namespace UnityEngine
 		internal override bool Sphere(out Vector3 c, out float r)
 		{
 			Vector3 s = transform.lossyScale;
-			c = transform.TransformPoint(center);
+			c = transform.TransformPoint(Vector3.zero);
 			r = radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z)));
 			return true;
 		}
@@ -96,8 +94,8 @@ namespace UnityEngine
 	{
 		public Vector3 velocity, angularVelocity;
 
-		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
+		public Vector3 position { get { return transform.position; } }
+		public Quaternion rotation { get { return transform.rotation; } }
 
 		public void MovePosition(Vector3 position) { transform.position = position; }
 		public void MoveRotation(Quaternion rotation) { transform.rotation = rotation; }

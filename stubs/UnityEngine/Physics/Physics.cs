@@ -1,5 +1,4 @@
 // Stand-in for Unity's Physics, Collision, ContactPoint, RaycastHit, QueryTriggerInteraction and LayerMask (not Unity): overlap messages once per fixed step, ray and line casts.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -16,10 +15,7 @@ namespace UnityEngine
 
 	public class Collision
 	{
-		public Collider collider { get; internal set; }
-		public Rigidbody rigidbody { get; internal set; }
 		public GameObject gameObject { get; internal set; }
-		public Transform transform { get { return gameObject.transform; } }
 		public ContactPoint[] contacts { get; internal set; }
 	}
 
@@ -30,14 +26,13 @@ namespace UnityEngine
 		public float distance { get; set; }
 		public Collider collider { get; internal set; }
 		public Transform transform { get { return collider != null ? collider.transform : null; } }
-		public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
 	}
 
 	public struct LayerMask
 	{
 		int mask;
 
-		public int value { get { return mask; } set { mask = value; } }
+		public int value { get { return mask; } }
 		public static implicit operator int(LayerMask m) { return m.mask; }
 		public static implicit operator LayerMask(int v) { return new LayerMask { mask = v }; }
 	}
@@ -109,7 +104,7 @@ namespace UnityEngine
 		{
 			object arg = other;
 			if (!trigger)
-				arg = new Collision { collider = other, rigidbody = otherBody, gameObject = otherBody != null ? otherBody.gameObject : otherObject,
+				arg = new Collision { gameObject = otherBody != null ? otherBody.gameObject : otherObject,
 					contacts = contact ? new[] { new ContactPoint { point = p, normal = n, thisCollider = self, otherCollider = other } } : new ContactPoint[0] };
 			GameObject bodyObject = selfBody != null ? selfBody.gameObject : null;
 			if (selfObject != null && selfObject.activeInHierarchy) selfObject.SendMessage(name, arg, SendMessageOptions.DontRequireReceiver);

@@ -16,7 +16,7 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float volume = 1f, pitch = 1f;
-		public bool loop, mute;
+		public bool loop;
 		/// <summary>Stand-in only: the clip and volume scale of the last PlayOneShot.</summary>
 		public AudioClip lastOneShotClip;
 		public float lastOneShotVolume;
@@ -27,7 +27,6 @@ namespace UnityEngine
 		public bool isPlaying { get { return playing && !paused && clip != null && (loop || Time.time - started < clip.length); } }
 
 		public void Play() { playing = true; paused = false; started = Time.time; }
-		public void Stop() { playing = paused = false; }
 		public void Pause() { if (isPlaying) { paused = true; pausedAt = Time.time; } }
 		public void UnPause() { if (paused) { paused = false; started += Time.time - pausedAt; } }
 		public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { lastOneShotClip = clip; lastOneShotVolume = volumeScale; }

@@ -11,14 +11,10 @@ namespace StandIn
 		public static bool IsMobile { get; set; }
 		public static string LastOpenedURL { get; internal set; }
 
-		public static void SetBundleIdentifierForTests(string id) { BundleIdentifier = id; }
 		public static void SetButton(string name, bool down) { Input.Set("b" + name, down); }
 		public static void SetAxis(string name, float value) { Input.axes[name] = value; }
-		public static void SetKey(KeyCode key, bool down) { Input.Set("k" + key, down); }
 		/// <summary>Down now, released automatically after the next frame.</summary>
 		public static void PressKey(KeyCode key) { Input.Press("k" + key); }
-		public static void SetMouseButton(int button, bool down) { Input.Set("m" + button, down); }
-		public static void SetMousePosition(Vector3 position) { Input.mousePosition = position; }
 		public static void SetTouches(params Touch[] touches) { Input.touchList = touches ?? new Touch[0]; }
 		public static void SetJoystickNames(params string[] names) { Input.joystickNames = names ?? new string[0]; }
 

@@ -1,27 +1,16 @@
-// Stand-in for Unity's Input, KeyCode, Touch and TouchPhase (not Unity): state is fed by StandIn.Host, edges last one frame.
+// Stand-in for Unity's Input, KeyCode and Touch (not Unity): state is fed by StandIn.Host, edges last one frame.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
 	public enum KeyCode
 	{
-		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, Delete = 127,
-		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		UpArrow = 273, DownArrow, RightArrow, LeftArrow,
-		RightShift = 303, LeftShift, RightControl, LeftControl, RightAlt, LeftAlt,
-		JoystickButton0 = 330, JoystickButton1, JoystickButton2, JoystickButton3, JoystickButton4,
-		JoystickButton5, JoystickButton6, JoystickButton7, JoystickButton8, JoystickButton9
+		Escape = 27, U = 117
 	}
-
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
 	public struct Touch
 	{
-		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
-		public TouchPhase phase { get; set; }
 		public int tapCount { get; set; }
 	}
 
@@ -33,23 +22,17 @@ namespace UnityEngine
 		internal static Touch[] touchList = new Touch[0];
 		internal static string[] joystickNames = new string[0];
 
-		public static Vector3 mousePosition { get; internal set; }
 		public static Touch[] touches { get { return (Touch[])touchList.Clone(); } }
 		public static int touchCount { get { return touchList.Length; } }
-		public static Touch GetTouch(int index) { return touchList[index]; }
 		public static string[] GetJoystickNames() { return (string[])joystickNames.Clone(); }
 
-		public static bool GetButton(string name) { return held.Contains("b" + name); }
 		public static bool GetButtonDown(string name) { return down.Contains("b" + name); }
 		public static bool GetButtonUp(string name) { return up.Contains("b" + name); }
 		public static float GetAxis(string name) { float v; return axes.TryGetValue(name, out v) ? v : 0f; }
 		public static float GetAxisRaw(string name) { return GetAxis(name); }
 		public static bool GetKey(KeyCode key) { return held.Contains("k" + key); }
-		public static bool GetKeyDown(KeyCode key) { return down.Contains("k" + key); }
 		public static bool GetKeyUp(KeyCode key) { return up.Contains("k" + key); }
 		public static bool GetMouseButton(int button) { return held.Contains("m" + button); }
-		public static bool GetMouseButtonDown(int button) { return down.Contains("m" + button); }
-		public static bool GetMouseButtonUp(int button) { return up.Contains("m" + button); }
 
 		internal static void Set(string id, bool isDown)
 		{
@@ -70,7 +53,7 @@ namespace UnityEngine
 		internal static void ResetState()
 		{
 			held.Clear(); down.Clear(); up.Clear(); autoRelease.Clear(); axes.Clear();
-			touchList = new Touch[0]; joystickNames = new string[0]; mousePosition = Vector3.zero;
+			touchList = new Touch[0]; joystickNames = new string[0];
 			StandIn.Host.ResetServices();
 		}
 	}

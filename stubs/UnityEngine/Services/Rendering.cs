@@ -13,28 +13,22 @@ namespace UnityEngine
 		public Material(Material source) { name = source.name; shader = source.shader; color = source.color; mainTextureOffset = source.mainTextureOffset; }
 	}
 
-	public class Texture : Object
-	{
-		public int width, height;
-	}
+	public class Texture : Object { }
 
 	public class Texture2D : Texture
 	{
 		Texture2D() { }
-		public Texture2D(int width, int height) { this.width = width; this.height = height; }
+		public Texture2D(int width, int height) { }
 	}
 
-	public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
+	public enum FontStyle { Bold = 1 }
 
 	public class Font : Object { }
 
 	public class Sprite : Object
 	{
 		Sprite() { }
-		public Texture2D texture { get; private set; }
-		public Rect rect { get; private set; }
-		public Vector2 pivot { get; private set; }
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, rect = rect, pivot = pivot }; }
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite(); }
 	}
 
 	public class Mesh : Object
@@ -64,7 +58,6 @@ namespace UnityEngine
 				}
 				return sharedMesh;
 			}
-			set { sharedMesh = value; ownMesh = true; }
 		}
 	}
 
@@ -94,7 +87,6 @@ namespace UnityEngine
 				if (!ownMaterial) { Material m = sharedMaterial; sharedMaterial = m != null ? new Material(m) : new Material((Shader)null); ownMaterial = true; }
 				return sharedMaterial;
 			}
-			set { sharedMaterial = value; ownMaterial = true; }
 		}
 	}
 

@@ -2,19 +2,16 @@
 using System;
 using System.Net.Http;
 using System.Text;
-using System.Threading;
 using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-	public class WWW : CustomYieldInstruction, IDisposable
+	public class WWW : CustomYieldInstruction
 	{
 		static readonly HttpClient client = new HttpClient(new HttpClientHandler { UseProxy = false }) { Timeout = TimeSpan.FromSeconds(10) };
-		readonly CancellationTokenSource cancel = new CancellationTokenSource();
 		volatile bool done;
 		Task fetch;
 
-		public string url { get; private set; }
 		public string error { get; private set; }
 		public byte[] bytes { get; private set; }
 		public string text { get { return bytes == null ? "" : Encoding.UTF8.GetString(bytes); } }
@@ -25,7 +22,6 @@ namespace UnityEngine
 		/// <summary>The URL's scheme, host and port are replaced by GAME_WWW_HOST's; its path and query are kept.</summary>
 		public WWW(string url)
 		{
-			this.url = url;
 			string host = Environment.GetEnvironmentVariable("GAME_WWW_HOST");
 			Uri target, local;
 			if (string.IsNullOrEmpty(host)) Finish("no network (stand-in)");
@@ -40,7 +36,7 @@ namespace UnityEngine
 		{
 			try
 			{
-				using (HttpResponseMessage response = await client.GetAsync(target, cancel.Token).ConfigureAwait(false))
+				using (HttpResponseMessage response = await client.GetAsync(target).ConfigureAwait(false))
 				{
 					bytes = await response.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
 					if (!response.IsSuccessStatusCode) error = (int)response.StatusCode + " " + response.ReasonPhrase;
@@ -49,7 +45,5 @@ namespace UnityEngine
 			catch (Exception e) { error = e.Message; }
 			done = true;
 		}
-
-		public void Dispose() { cancel.Cancel(); }
 	}
 }
