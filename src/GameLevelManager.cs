@@ -133,6 +133,9 @@ public class GameLevelManager : MonoBehaviour
     /// </summary>
     private IEnumerator OptimizeFramerate() {
         if (Application.isMobilePlatform) {
+            QualityFramerateManager.AddFrameImprovingMethod(2, () => ReduceRenderResolution(0.75f));
+            QualityFramerateManager.AddFrameImprovingMethod(1, () => ReduceRenderResolution(0.5f));
+            QualityFramerateManager.AnalyseFrameRate(30);
         }
         yield return null;
         AwakeEndLoad();
@@ -231,7 +234,7 @@ public class GameLevelManager : MonoBehaviour
             // Only the four arenas here have letter sets. Any other level (Infinite) has no letters
             // and no cutscene, and goes straight to the results.
             default :
-                MixpanelEvents.EndLevel(GameLevelProgress.Score, GameLevelProgress.Altitude, rank + 1, new string[0]);
+                MixpanelEvents.EndLevel(GameLevelProgress.Score, GameLevelProgress.Altitude, rank, new string[0]);
                 StartCoroutine (FireLevelEndEvent(levelEndDelay, () => IPanel.Find<ResultsPanel>().Activate()));
                 yield break;
         }
@@ -261,8 +264,8 @@ public class GameLevelManager : MonoBehaviour
             }
         }
 
-        // Reported rank is 1-based, while the stored rank is 0-based.
-        MixpanelEvents.EndLevel(GameLevelProgress.Score, GameLevelProgress.Altitude, rank + 1, collectedLetters.ToArray());
+        // The reported stars are the stored rank, the stars the results light.
+        MixpanelEvents.EndLevel(GameLevelProgress.Score, GameLevelProgress.Altitude, rank, collectedLetters.ToArray());
 
         bool lettersCollected = false;
         foreach (var o in GameLevelProgress.CollectedCollectables) {

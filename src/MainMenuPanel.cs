@@ -55,6 +55,15 @@ public class MainMenuPanel : IPanel
 		}
 	}
 
+	// The shared back and continue buttons belong to the panels that set them up; the title has none.
+	public override void Activate()
+	{
+		base.Activate();
+		PanelControlButtons controlButtons = Find<PanelControlButtons>();
+		controlButtons.SetupBackButton(PanelControlButtons.BackButtons.None);
+		controlButtons.SetupContinueButton(PanelControlButtons.ContinueButtons.None);
+	}
+
 	/// <summary>
 	/// Shows the background of the selected arena; backgrounds are indexed by arena value.
 	/// </summary>

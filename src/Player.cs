@@ -66,6 +66,7 @@ public class Player : MonoBehaviour
 	public bool IsLanded { get; private set; }
 
 	private Coroutine blockCoroutine;
+	private bool flying;
 
 	public static Player Retrieve(int id)
 	{
@@ -156,8 +157,19 @@ public class Player : MonoBehaviour
 		Initialized = true;
 	}
 
+	// The wind follows the speed from the shot to the landing.
+	protected virtual void Update()
+	{
+		if (flying)
+		{
+			AudioManager.ChangeWindSFX(Transform.CurrentSpeedPercentage);
+		}
+	}
+
 	public void HandleFiredFromCannon()
 	{
+		flying = true;
+		AudioManager.PlayWind(Clips.SFX.FlyingWind, 0f);
 		if (FiredFromCannon != null)
 		{
 			FiredFromCannon(this);
@@ -170,6 +182,8 @@ public class Player : MonoBehaviour
 	/// </summary>
 	public void HandleLanding(PlayerLandings landing)
 	{
+		flying = false;
+		AudioManager.PauseWind();
 		StartCoroutine(RunLanding(landing));
 	}
 

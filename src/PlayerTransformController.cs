@@ -661,10 +661,9 @@ public class PlayerTransformController : MonoBehaviour, IPlayerController {
 			// Reuses the last frame time so each step follows the frame, and the last step is cut
 			// so the total time stays exact.
 			float deltaTime = Mathf.Min(this.deltaTime, time);
-			// When accumulated speed is ahead, the whole amount is added every frame rather than
-			// per second, clamped to the cap.
+			// When accumulated speed is ahead, this frame's share is added to it, clamped to the cap.
 			if (currentAccumulatedSpeed > CurrentSpeed) {
-				currentAccumulatedSpeed = Mathf.Clamp(currentAccumulatedSpeed + amount, 0.0f, AccumulatedSpeedCap);
+				currentAccumulatedSpeed = Mathf.Clamp(currentAccumulatedSpeed + delta * deltaTime, 0.0f, AccumulatedSpeedCap);
 				CurrentSpeed = currentAccumulatedSpeed;
 			} else {
 				CurrentSpeed += delta * deltaTime;

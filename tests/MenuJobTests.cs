@@ -116,6 +116,10 @@ public partial class MenuJobTests : GameTest
 		Assert.False(card.Locked);
 		Assert.Equal((int)UnlockedStates.Unlocked, GameProgress.GetVariable("UnlockedStateParis", 0));
 		Assert.True(Host.FindActive("LevelSwissAlps").GetComponent<LevelPanel>().Locked);
+		Assert.True(Click("BackButton"));
+		Assert.True(IPanel.Find<MainMenuPanel>().IsActivated);
+		Assert.False(Active("BackButton"));
+		Click("PlayButton");
 
 		Click("SwissAlps");
 		Host.Run(2.5f);
@@ -251,7 +255,7 @@ public partial class MenuJobTests : GameTest
 			Assert.True(start.TryGetProperty("distinct_id", out _));
 			Assert.Equal(new[] { "YOUR_MIXPANEL_TOKEN", "SpanishArena", "Cannonball" },
 				new[] { "token", "level", "character" }.Select(k => start.GetProperty(k).GetString()));
-			Assert.Equal(new[] { id, GameLevelProgress.Score.ToString(), "4", "F,I,E,S,T,A" },
+			Assert.Equal(new[] { id, GameLevelProgress.Score.ToString(), "3", "F,I,E,S,T,A" },
 				new[] { "distinct_id", "score", "stars collected", "letters collected" }.Select(k => end.GetProperty(k).GetString()));
 			Assert.Equal(0, Host.ExceptionCount);
 		}

@@ -188,6 +188,10 @@ public class PlayJobTests : GameTest
 		Host.Step();
 		Assert.Equal("ReflectBouncePad", bounced.name);
 		Assert.True(Vector3.Angle(heading, player.cachedTransform.forward) > 150);
+		// Hit at 20: the pad's factor 1.2 takes the speed near 24 after its delay, not to the accumulated cap (30).
+		float fastest = 0;
+		for (int i = 0; i < 150; i++, Host.Step()) fastest = Mathf.Max(fastest, player.Transform.CurrentSpeed);
+		Assert.InRange(fastest, 23, 27);
 
 		Assert.True(Host.Click("PauseButton"));
 		Assert.True(Host.Click("RestartButton"));
@@ -299,7 +303,24 @@ public class PlayJobTests : GameTest
 		Assert.Equal("InteractableCoinGold", AudioManager.sfxSource.lastOneShotClip.name);
 		Assert.Equal(0.5f, AudioManager.sfxSource.lastOneShotVolume);
 
-		Assert.True(Host.Click("PauseButton") && Host.Click("QuitButton"));
+		// The wind plays from the shot, at a volume and pitch that follow the speed, paused with the game, silent after landing.
+		AudioSource wind = AudioManager.windSource;
+		Assert.Equal("FlyingWind", wind.clip.name);
+		Assert.True(wind.isPlaying);
+		float share = player.Transform.CurrentSpeedPercentage;
+		Assert.InRange(wind.volume, 0.01f, 0.25f);
+		Assert.Equal(Mathf.Clamp(share * 0.5f, 0, 0.5f) * 0.5f, wind.volume, 2);
+		Assert.Equal(Mathf.Clamp(share, 1, 2), wind.pitch, 2);
+		Assert.True(Host.Click("PauseButton"));
+		Assert.False(wind.isPlaying);
+		Assert.True(Host.Click("ResumeButton"));
+		Assert.True(wind.isPlaying);
+		// Its first full letter set was already celebrated: the results follow the landing.
+		GameProgress.SetVariable("CutsceneShownSpanishArenaFinished", true);
+		Assert.True(Host.RunUntil(() => player.IsLanded, 60));
+		Assert.False(wind.isPlaying);
+
+		Assert.True(Host.RunUntil(() => Host.Click("LevelSelectionButton"), 20));
 		Assert.True(Host.RunUntil(() => music.clip.name == "Loading", 2));
 		Assert.True(Host.RunUntil(() => music.clip.name == "Menu", 5));
 		Assert.True(music.isPlaying);
