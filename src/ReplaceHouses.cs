@@ -10,5 +10,18 @@ public class ReplaceHouses : MonoBehaviour
 	[ContextMenu("ReplaceHouses")]
 	public void SetHeight()
 	{
+		// The children are listed first, as each is removed while the copies go under the same parent.
+		Transform[] children = new Transform[transform.childCount];
+		for (int i = 0; i < children.Length; i++)
+		{
+			children[i] = transform.GetChild(i);
+		}
+		foreach (Transform child in children)
+		{
+			Transform house = (Transform)Instantiate(LowPolyHouse, child.position, child.rotation);
+			house.SetParent(child.parent, true);
+			house.localScale = child.localScale;
+			DestroyImmediate(child.gameObject);
+		}
 	}
 }

@@ -32,6 +32,23 @@ public partial class MenuJobTests
 		Assert.True(Host.RunUntil(QualityFramerateManager.AnalysisDone, 10));
 		Assert.Equal(new[] { "5a", "5b", "3", "1" }, ran);
 		Assert.Equal(0, Host.ExceptionCount);
+
+		// On the mobile host the level start analyses its frame rate against 30 fps; at 20 fps (time three times
+		// as fast) it lowers the resolution, to 0.75 first, then to 0.5.
+		Host.Reset();
+		StartGame(mobile: true);
+		Host.Step();
+		Assert.True(Click("PlayButton") && Click("SpanishArena"));
+		Host.Run(2.5f);
+		Assert.True(Click("Cannonball"));
+		Assert.True(Host.RunUntil(() => GameLevelManager.Instance != null, 10));
+		Assert.False(QualityFramerateManager.AnalysisDone());
+		Time.timeScale = 3;
+		string log = Log(() => Assert.True(Host.RunUntil(QualityFramerateManager.AnalysisDone, 10)));
+		int first = log.IndexOf("RESOLUTION IS NOW 0.75 / 1440x810");
+		Assert.True(first >= 0 && first < log.IndexOf("RESOLUTION IS NOW 0.5 / 960x540"));
+		Assert.Contains("Optimization stopped, no more methods.", log);
+		Assert.Equal(960, Screen.width);
 	}
 
 	static string Key(MethodInfo m) { return m.DeclaringType.Name + "." + m.Name; }
@@ -110,9 +127,45 @@ public partial class MenuJobTests
 
 			var houses = Go("Houses").Add<ScatterHouses>();
 			Children(Children(houses, Vector3.zero, Vector3.zero)[0], Vector3.zero);
-			on["ScatterHouses.Clear"] = on["ScatterHouses.Scatter"] = houses;
+			on["ScatterHouses.Clear"] = houses;
 			check["ScatterHouses.Clear"] = () => Assert.Equal(0, houses.transform.childCount);
-			on["ReplaceHouses.SetHeight"] = Go("Replace").Add<ReplaceHouses>();
+			var scatter = Go("Scatter").Add<ScatterHouses>();
+			scatter.numberOfHouses = 5;
+			scatter.width = scatter.depth = 8;
+			scatter.raycastHeight = 50;
+			scatter.groundLayer = 1;
+			scatter.obj = Go("HouseModel").At(100, 100, 100).transform;
+			scatter.minWidth = 1; scatter.maxWidth = 2; scatter.minHeight = 3; scatter.maxHeight = 4;
+			on["ScatterHouses.Scatter"] = scatter;
+			check["ScatterHouses.Scatter"] = () =>
+			{
+				Assert.Equal(5, scatter.transform.childCount);
+				Assert.All(scatter.GetComponentsInChildren<Transform>().Skip(1), t => Assert.True(Mathf.Abs(t.position.y) < 0.01f
+					&& Mathf.Abs(t.position.x) <= 4 && Mathf.Abs(t.position.z) <= 4 && t.localScale.x == t.localScale.y
+					&& t.localScale.x >= 1 && t.localScale.x <= 2 && t.localScale.z >= 3 && t.localScale.z <= 4, t.position + " " + t.localScale));
+				// Off the ground no house is placed.
+				scatter.transform.position = new Vector3(200, 0, 0);
+				scatter.Scatter();
+				Assert.Equal(5, scatter.transform.childCount);
+			};
+
+			var replace = Go("Replace").Add<ReplaceHouses>();
+			replace.LowPolyHouse = Go("LowPolyHouse").At(50, 50, 50).transform;
+			Transform[] old = Children(replace, new Vector3(1, 0, 0), new Vector3(2, 0, 3));
+			old[1].rotation = Quaternion.Euler(0, 90, 0);
+			old[1].localScale = new Vector3(2, 3, 4);
+			on["ReplaceHouses.SetHeight"] = replace;
+			check["ReplaceHouses.SetHeight"] = () =>
+			{
+				Assert.True(old[0] == null && old[1] == null);
+				Assert.Equal(2, replace.transform.childCount);
+				Transform[] now = { replace.transform.GetChild(0), replace.transform.GetChild(1) };
+				Assert.All(now, t => Assert.Equal("LowPolyHouse(Clone)", t.name));
+				Near(new Vector3(1, 0, 0), now[0].position);
+				Near(new Vector3(2, 0, 3), now[1].position);
+				Assert.True(Quaternion.Angle(Quaternion.Euler(0, 90, 0), now[1].rotation) < 0.1f);
+				Assert.Equal(new Vector3(2, 3, 4), now[1].localScale);
+			};
 
 			Go("Ground").At(0, -1, 0).Box(new Vector3(20, 2, 20));
 			var height = Go("Heights").Add<SetOnHeight>();
@@ -161,6 +214,30 @@ public partial class MenuJobTests
 		Assert.Equal(Enum.GetNames(typeof(CF_LettersCollectables_Paris)), dropDown.values);
 	}
 
+	// The pass-through assistant, noting what reaches it, and at the start the active scene and whether the old one is up.
+	class RecordingAssistant : SceneLoaderAssistant
+	{
+		public readonly List<string> calls = new List<string>();
+
+		public override void LoadingSceneStarted(Action callback)
+		{
+			calls.Add("started in " + SceneManager.GetActiveScene().name + (SceneManager.GetSceneByName("First").isLoaded ? ", First loaded" : ""));
+			base.LoadingSceneStarted(callback);
+		}
+
+		public override void LoadingUpdate(float progress)
+		{
+			if (calls.LastOrDefault() != "update") calls.Add("update");
+			base.LoadingUpdate(progress);
+		}
+
+		public override void LoadingSceneEnded(Action callback)
+		{
+			calls.Add("ended");
+			base.LoadingSceneEnded(callback);
+		}
+	}
+
 	[Fact]
 	public void AdditiveLoaderShowsItsLoadingSceneUntilTheTargetAndItsAdditiveSceneAreLoaded()
 	{
@@ -169,7 +246,8 @@ public partial class MenuJobTests
 			string name = scene;
 			Host.RegisterScene(name, () => Go(name + "Object"));
 		}
-		Host.RegisterScene("Loading", () => Go("Assistant").Add<SceneLoaderAssistant>());
+		RecordingAssistant assistant = null;
+		Host.RegisterScene("Loading", () => assistant = Go("Assistant").Add<RecordingAssistant>());
 		Host.Start("First");
 		Garralia.SceneLoader.LoadScene("");
 		Host.Step();
@@ -181,6 +259,7 @@ public partial class MenuJobTests
 			Host.Step();
 		});
 		Assert.Contains("LOADING IS NOW AT", log);
+		Assert.Equal(new[] { "started in Loading, First loaded", "update", "ended" }, assistant.calls);
 		Assert.True(SceneManager.GetSceneByName("Extra").isLoaded);
 		Assert.False(SceneManager.GetSceneByName("First").isLoaded);
 		Assert.Equal(new[] { true, true, false, false }, new[] { "TargetObject", "ExtraObject", "FirstObject", "Assistant" }.Select(n => GameObject.Find(n) != null));

@@ -50,6 +50,10 @@ namespace Garralia
 
         private static IEnumerator LoadNewSceneAsync(string sceneToLoad, string[] additiveScenes)
         {
+            // The loading scene loads at the end of the frame; its assistant registers in its Awake.
+            while (!SceneManager.GetSceneByName(loadingSceneName).isLoaded) { yield return null; }
+            SceneManager.SetActiveScene(SceneManager.GetSceneByName(loadingSceneName));
+
             var waiting = false;
             // The assistant must invoke this callback, or the loader waits forever.
             var callback = new Action(() => { waiting = false; });

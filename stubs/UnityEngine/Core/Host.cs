@@ -100,7 +100,7 @@ namespace StandIn
 		public static void SendApplicationFocus(bool focus) { Engine.SendToAll("OnApplicationFocus", focus); }
 		public static void SendApplicationPause(bool pause) { Engine.SendToAll("OnApplicationPause", pause); }
 
-		// For tests: forget every object (no OnDestroy), scene, registration, timer and the time; reset input, prefs and physics.
+		// For tests: forget every object (no OnDestroy), scene, registration, timer and the time; reset input, prefs, physics and the screen size.
 		public static void Reset()
 		{
 			Engine.Reset();
@@ -112,6 +112,8 @@ namespace StandIn
 			Input.ResetState();
 			PlayerPrefs.Reload();
 			Physics.ResetState();
+			Screen.width = 1920;
+			Screen.height = 1080;
 		}
 	}
 }

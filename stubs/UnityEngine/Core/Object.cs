@@ -83,6 +83,15 @@ namespace UnityEngine
 			return map[original];
 		}
 
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+		{
+			Object clone = Instantiate(original);
+			Transform t = clone is GameObject g ? g.transform : ((Component)clone).transform;
+			t.position = position;
+			t.rotation = rotation;
+			return clone;
+		}
+
 		static GameObject CloneTree(GameObject s, Dictionary<Object, Object> map, List<KeyValuePair<Component, Component>> pairs)
 		{
 			var g = new GameObject(s.name);
