@@ -253,9 +253,16 @@ public class GameUpAPIHandler : MonoBehaviour
 	{
 		string leaderboardID = GetLeaderboardID(type);
 		
+		// No online board: the player's own row first (the best local score, or a -1 placeholder),
+		// then the local scores.
 		if(string.IsNullOrEmpty(leaderboardID))
 		{
-			onSuccess(start, localHighscores);
+			GPHighscore self = localHighscores.Length > 0 ? localHighscores[0] : new GPHighscore { score = -1, rank = -1 };
+			
+			if(UserProfile.Current != null)
+				self["name"] = UserProfile.Current.Name;
+			
+			onSuccess(start, new GPHighscore[] { self }.Concat(localHighscores).ToArray());
 			return;
 		}
 		

@@ -208,6 +208,7 @@ public partial class MenuJobTests : GameTest
 	[Fact]
 	public void LeaderboardsShowTheSubmittedLandingAndOfflineTheLocalBest()
 	{
+		string[] Texts(LeaderboardsEntry e) { return new[] { e.rankText.text, e.nameText.text, e.scoreText.text }; }
 		StartGame();
 		Host.Step();
 		Host.Type("NameInput", "Bob");
@@ -218,9 +219,13 @@ public partial class MenuJobTests : GameTest
 		var board = IPanel.Find<LeaderboardsPanel>();
 		Assert.True(board.IsActivated);
 		LeaderboardsEntry own = board.playerEntry, first = board.entriesContainer.GetComponentsInChildren<LeaderboardsEntry>()[0];
-		Assert.Equal(new[] { "#1", "Bob", score }, new[] { own.rankText.text, own.nameText.text, own.scoreText.text });
-		Assert.Equal(new[] { "#1", "Bob", score }, new[] { first.rankText.text, first.nameText.text, first.scoreText.text });
+		Assert.Equal(new[] { "#1", "Bob", score }, Texts(own));
+		Assert.Equal(new[] { "#1", "Bob", score }, Texts(first));
 		Assert.Equal(first.selectedColor, first.nameText.color);
+		// Infinite has no online board: Bob's own row (no score there yet) over the scores kept on this device.
+		Assert.True(Click("TabInfinite"));
+		Assert.False(Active("LoadingScores"));
+		Assert.Equal(new[] { "#-", "Bob", "-" }, Texts(own));
 		Assert.True(Click("LeaderboardsClose"));
 		Assert.Equal(1f, results.GetComponent<CanvasGroup>().alpha);
 
@@ -229,7 +234,7 @@ public partial class MenuJobTests : GameTest
 		Assert.True(Click("LeaderboardsButton"));
 		board = IPanel.Find<LeaderboardsPanel>();
 		Assert.True(Active("ScoresError"));
-		Assert.Equal(new[] { "#-", "Bob", score }, new[] { board.playerEntry.rankText.text, board.playerEntry.nameText.text, board.playerEntry.scoreText.text });
+		Assert.Equal(new[] { "#-", "Bob", score }, Texts(board.playerEntry));
 		Assert.Equal(0, Host.ExceptionCount);
 	}
 

@@ -175,6 +175,9 @@ public class RuleTests : GameTest
 		Assert.Equal(0, from);
 		Assert.Equal(new[] { 300 }, rows.Select(h => h.score));
 		Assert.Equal(-1, rows[0].rank);
+		// No online board for Infinite: the own row (the local best), then the local scores.
+		GameProgress.HighscoreLevelAdd(90, 3, "Infinite", "char", "0", "time", "5", "alt", "7");
+		Assert.Equal(new[] { 90, 90 }, Highscores("Infinite", 0, out from).Select(h => h.score));
 
 		profile.Email = "ann@example.org";
 		GameProgress.HighscoreLevelAdd(200, 3, "Paris", "char", "0", "time", "9", "alt", "30");
