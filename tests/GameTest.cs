@@ -1,5 +1,6 @@
 // Base of every test. Its constructor gives the test a fresh temporary folder for PlayerPrefs (GAME_DATA_DIR, see
-// DataDir), no WWW host (GAME_WWW_HOST unset), a reset stand-in engine (Host.Reset) and the static fields of the game
+// DataDir) and for the GameUp stand-in (GAMEUP_DIR, a folder in it), no WWW host (GAME_WWW_HOST unset), a reset
+// stand-in engine (Host.Reset) and the static fields of the game
 // (Game assembly) and of the GameUp and I2.Loc stand-ins put back as they were before the first test: values set back,
 // collections (also nested ones) refilled with what they held. StartGame(mobile) starts the program as start/ does:
 // registers start's scene builders and loads the menu scene. Dispose deletes the folder. Tests run one at a time.
@@ -27,6 +28,7 @@ public abstract class GameTest : IDisposable
 	{
 		Directory.CreateDirectory(DataDir);
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
+		Environment.SetEnvironmentVariable("GAMEUP_DIR", Path.Combine(DataDir, "gameup"));
 		Environment.SetEnvironmentVariable("GAME_WWW_HOST", null);
 		Host.Reset();
 		if (restore == null) restore = Snapshot();

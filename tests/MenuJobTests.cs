@@ -17,11 +17,12 @@ public partial class MenuJobTests : GameTest
 {
 	sealed class Fresh : GameTest { }
 
-	// A restart of the program on the same save folder: engine and game statics back as for a new test, prefs re-read.
+	// A restart of the program on the same save folder and service: engine and game statics back as for a new test, prefs re-read.
 	void Restart()
 	{
 		new Fresh().Dispose();
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
+		Environment.SetEnvironmentVariable("GAMEUP_DIR", Path.Combine(DataDir, "gameup"));
 		Host.Reset();
 		StartGame();
 		Host.Step();
@@ -229,7 +230,14 @@ public partial class MenuJobTests : GameTest
 		Assert.True(Click("LeaderboardsClose"));
 		Assert.Equal(1f, results.GetComponent<CanvasGroup>().alpha);
 
-		// After a restart the service no longer knows the stored account: no session, so the local best is shown.
+		// After a restart the service still knows the stored account.
+		Restart();
+		Assert.True(Click("LeaderboardsButton"));
+		Assert.Equal(new[] { "#1", "Bob", score }, Texts(IPanel.Find<LeaderboardsPanel>().playerEntry));
+		Assert.True(Click("LeaderboardsClose"));
+
+		// A service that has lost the stored account refuses the login: no session, so the local best is shown.
+		Directory.Delete(Path.Combine(DataDir, "gameup"), true);
 		Restart();
 		Assert.True(Click("LeaderboardsButton"));
 		board = IPanel.Find<LeaderboardsPanel>();
