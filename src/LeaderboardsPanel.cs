@@ -177,8 +177,8 @@ public class LeaderboardsPanel : IPanel
         loadingContainer.gameObject.SetActive(false);
         errorContainer.gameObject.SetActive(false);
 
-        // A full page suggests more may follow; a short page disables next.
-        nextPage.interactable = scores.Length >= entries.Length;
+        // A full page (after the player's own row) suggests more may follow; a short page disables next.
+        nextPage.interactable = scores.Length > entries.Length;
         previousPage.interactable = currentRankIndex > 0;
     }
 

@@ -230,10 +230,27 @@ public partial class MenuJobTests : GameTest
 		Assert.True(Click("LeaderboardsClose"));
 		Assert.Equal(1f, results.GetComponent<CanvasGroup>().alpha);
 
-		// After a restart the service still knows the stored account.
+		// After a restart the service still knows the stored account. Eight players (other profiles) score higher: Bob's row
+		// stands fourth on the second page, the last one.
 		Restart();
+		for (int i = 1; i <= 8; i++)
+		{
+			UserProfile.Get(i + 1, true).Load();
+			UserProfile.Current.Name = "Ann" + i;
+			UserProfile.Current.Email = "ann@example.org";
+			GameProgress.HighscoreLevelAdd(int.Parse(score) + i, 3, "SpanishArena", "char", "0", "time", "9", "alt", "9");
+		}
+		UserProfile.Get(1).Load();
 		Assert.True(Click("LeaderboardsButton"));
-		Assert.Equal(new[] { "#1", "Bob", score }, Texts(IPanel.Find<LeaderboardsPanel>().playerEntry));
+		board = IPanel.Find<LeaderboardsPanel>();
+		LeaderboardsEntry[] rows = board.entriesContainer.GetComponentsInChildren<LeaderboardsEntry>();
+		Assert.Equal(new[] { "#9", "Bob", score }, Texts(board.playerEntry));
+		Assert.True(Click("NextPage"));
+		Assert.Equal(new[] { "#9", "Bob", score }, Texts(rows[3]));
+		Assert.Equal(rows[3].selectedColor, rows[3].nameText.color);
+		Assert.False(Click("NextPage"));
+		Assert.True(Click("PreviousPage"));
+		Assert.Equal(new[] { "#1", "Ann8" }, Texts(rows[0]).Take(2));
 		Assert.True(Click("LeaderboardsClose"));
 
 		// A service that has lost the stored account refuses the login: no session, so the local best is shown.
