@@ -17,11 +17,12 @@ public partial class MenuJobTests : GameTest
 {
 	sealed class Fresh : GameTest { }
 
-	// A restart of the program on the same save folder: engine and game statics back as for a new test, prefs re-read.
+	// A restart of the program on the same save folder and service: engine and game statics back as for a new test, prefs re-read.
 	void Restart()
 	{
 		new Fresh().Dispose();
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
+		Environment.SetEnvironmentVariable("GAMEUP_DIR", Path.Combine(DataDir, "gameup"));
 		Host.Reset();
 		StartGame();
 		Host.Step();
@@ -212,6 +213,7 @@ public partial class MenuJobTests : GameTest
 	[Fact]
 	public void LeaderboardsShowTheSubmittedLandingAndOfflineTheLocalBest()
 	{
+		string[] Texts(LeaderboardsEntry e) { return new[] { e.rankText.text, e.nameText.text, e.scoreText.text }; }
 		StartGame();
 		Host.Step();
 		Host.Type("NameInput", "Bob");
@@ -222,18 +224,46 @@ public partial class MenuJobTests : GameTest
 		var board = IPanel.Find<LeaderboardsPanel>();
 		Assert.True(board.IsActivated);
 		LeaderboardsEntry own = board.playerEntry, first = board.entriesContainer.GetComponentsInChildren<LeaderboardsEntry>()[0];
-		Assert.Equal(new[] { "#1", "Bob", score }, new[] { own.rankText.text, own.nameText.text, own.scoreText.text });
-		Assert.Equal(new[] { "#1", "Bob", score }, new[] { first.rankText.text, first.nameText.text, first.scoreText.text });
+		Assert.Equal(new[] { "#1", "Bob", score }, Texts(own));
+		Assert.Equal(new[] { "#1", "Bob", score }, Texts(first));
 		Assert.Equal(first.selectedColor, first.nameText.color);
+		// Infinite has no online board: Bob's own row (no score there yet) over the scores kept on this device.
+		Assert.True(Click("TabInfinite"));
+		Assert.False(Active("LoadingScores"));
+		Assert.Equal(new[] { "#-", "Bob", "-" }, Texts(own));
 		Assert.True(Click("LeaderboardsClose"));
 		Assert.Equal(1f, results.GetComponent<CanvasGroup>().alpha);
 
-		// After a restart the service no longer knows the stored account: no session, so the local best is shown.
+		// After a restart the service still knows the stored account. Eight players (other profiles) score higher: Bob's row
+		// stands fourth on the second page, the last one.
+		Restart();
+		for (int i = 1; i <= 8; i++)
+		{
+			UserProfile.Get(i + 1, true).Load();
+			UserProfile.Current.Name = "Ann" + i;
+			UserProfile.Current.Email = "ann@example.org";
+			GameProgress.HighscoreLevelAdd(int.Parse(score) + i, 3, "SpanishArena", "char", "0", "time", "9", "alt", "9");
+		}
+		UserProfile.Get(1).Load();
+		Assert.True(Click("LeaderboardsButton"));
+		board = IPanel.Find<LeaderboardsPanel>();
+		LeaderboardsEntry[] rows = board.entriesContainer.GetComponentsInChildren<LeaderboardsEntry>();
+		Assert.Equal(new[] { "#9", "Bob", score }, Texts(board.playerEntry));
+		Assert.True(Click("NextPage"));
+		Assert.Equal(new[] { "#9", "Bob", score }, Texts(rows[3]));
+		Assert.Equal(rows[3].selectedColor, rows[3].nameText.color);
+		Assert.False(Click("NextPage"));
+		Assert.True(Click("PreviousPage"));
+		Assert.Equal(new[] { "#1", "Ann8" }, Texts(rows[0]).Take(2));
+		Assert.True(Click("LeaderboardsClose"));
+
+		// A service that has lost the stored account refuses the login: no session, so the local best is shown.
+		Directory.Delete(Path.Combine(DataDir, "gameup"), true);
 		Restart();
 		Assert.True(Click("LeaderboardsButton"));
 		board = IPanel.Find<LeaderboardsPanel>();
 		Assert.True(Active("ScoresError"));
-		Assert.Equal(new[] { "#-", "Bob", score }, new[] { board.playerEntry.rankText.text, board.playerEntry.nameText.text, board.playerEntry.scoreText.text });
+		Assert.Equal(new[] { "#-", "Bob", score }, Texts(board.playerEntry));
 		Assert.Equal(0, Host.ExceptionCount);
 	}
 
