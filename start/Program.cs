@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using StandIn;
 using Object = UnityEngine.Object;
@@ -13,7 +14,7 @@ using Object = UnityEngine.Object;
 /// </summary>
 public static class Program
 {
-	const string Help = "commands: wait SECONDS | press BUTTON | release BUTTON | axis NAME VALUE | key KEYCODE | click OBJECT | type OBJECT TEXT"
+	const string Help = "commands: wait SECONDS | press BUTTON | release BUTTON | axis NAME VALUE | key KEYCODE [down|up] | click OBJECT [right] | type OBJECT TEXT"
 		+ " | drag OBJECT X1 Y1 X2 Y2 [FRAMES] | touch X Y | focus on|off | joystick [NAME] | screen | quit";
 
 	public static int Main(string[] args)
@@ -54,11 +55,14 @@ public static class Program
 			case "release": Host.SetButton(a[0], false); break;
 			case "axis": Host.SetAxis(a[0], F(a[1])); break;
 			case "key":
-				Host.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), a[0], true));
-				Host.Step();
+				var key = (KeyCode)Enum.Parse(typeof(KeyCode), a[0], true);
+				if (a.Length == 1) { Host.PressKey(key); Host.Step(); }
+				else if (a[1] == "down" || a[1] == "up") Host.SetKey(key, a[1] == "down");
+				else throw new ArgumentException(a[1]);
 				break;
 			case "click":
-				if (!Host.Click(a[0])) Console.WriteLine("error: no clickable active object '" + a[0] + "'");
+				var button = a.Length == 1 ? PointerEventData.InputButton.Left : a[1] == "right" ? PointerEventData.InputButton.Right : throw new ArgumentException(a[1]);
+				if (!Host.Click(a[0], button)) Console.WriteLine("error: no clickable active object '" + a[0] + "'" + (a.Length > 1 ? " for a right click" : ""));
 				break;
 			case "type":
 				if (a.Length < 1 || !Host.Type(a[0], line.Substring(line.IndexOf(a[0], 4) + a[0].Length).Trim()))

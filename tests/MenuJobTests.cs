@@ -120,6 +120,8 @@ public partial class MenuJobTests : GameTest
 		Click("SwissAlps");
 		Host.Run(2.5f);
 		Assert.True(IPanel.Find("levelselect").IsActivated);
+		// Held U lets a locked arena be picked, but not past the buy screen.
+		Host.SetKey(KeyCode.U, true);
 		Click("BlackForest");
 		Host.Run(2.5f);
 		var buy = IPanel.Find<BuyFullVersionScreen>();
@@ -128,6 +130,16 @@ public partial class MenuJobTests : GameTest
 		Assert.Equal(LoadConfigDynamic.FullversionURL, Host.LastOpenedURL);
 		Assert.False(buy.IsActivated);
 		Assert.Equal(CF_GameArenas.SpanishArena, GameLevel.Selected.Level);
+		Assert.True(IPanel.Find("levelselect").IsActivated);
+		Click("SwissAlps");
+		Assert.Equal(CF_GameArenas.SwissAlps, GameLevel.Selected.Level);
+		Host.Run(2.5f);
+		Assert.True(IPanel.Find("charselect").IsActivated);
+		Assert.True(Click("BackButton"));
+		Host.Run(2.5f);
+		Host.SetKey(KeyCode.U, false);
+		Click("SwissAlps");
+		Host.Run(2.5f);
 		Assert.True(IPanel.Find("levelselect").IsActivated);
 
 		Click("Paris");

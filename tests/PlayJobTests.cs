@@ -355,9 +355,13 @@ public class PlayJobTests : GameTest
 		Assert.True(Host.Click("GesturesPad"));
 		Assert.True(player.Tricks.MakingTrick);
 		Assert.True(Host.RunUntil(() => !player.Tricks.MakingTrick, 3));
-		var right = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Right };
-		ExecuteEvents.Execute(InputCanvas.instance.mouseButtonsPad.gameObject, right, ExecuteEvents.pointerClickHandler);
+		Assert.True(Host.Click("MouseButtonsPad"));
+		Assert.False(player.Tricks.MakingTrick);
+		int score = GameLevelProgress.Score;
+		Assert.True(Host.Click("MouseButtonsPad", PointerEventData.InputButton.Right));
 		Assert.True(player.Tricks.MakingTrick);
+		Assert.True(Host.RunUntil(() => !player.Tricks.MakingTrick, 3));
+		Assert.Equal(score + 250, GameLevelProgress.Score);
 		Assert.Equal(0, Host.ExceptionCount);
 	}
 

@@ -33,10 +33,10 @@ namespace StandIn
 			return go != null && CanvasGroup.AllowAll(go, g => g.blocksRaycasts) ? go : null;
 		}
 
-		static PointerEventData Press(GameObject go, Vector2 position, int pointerId)
+		static PointerEventData Press(GameObject go, Vector2 position, int pointerId, PointerEventData.InputButton button = PointerEventData.InputButton.Left)
 		{
 			var es = EventSystem.current;
-			var data = new PointerEventData(es) { position = position, pressPosition = position, pointerId = pointerId, eligibleForClick = true, button = PointerEventData.InputButton.Left };
+			var data = new PointerEventData(es) { position = position, pressPosition = position, pointerId = pointerId, eligibleForClick = true, button = button };
 			// Pressing elsewhere than the selection clears it, then a Selectable selects itself on pointer down.
 			if (es != null && ExecuteEvents.GetEventHandler<ISelectHandler>(go) != es.currentSelectedGameObject) es.SetSelectedGameObject(null, data);
 			data.pointerPress = ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerDownHandler) ?? ExecuteEvents.GetEventHandler<IPointerClickHandler>(go);
@@ -55,16 +55,17 @@ namespace StandIn
 		/// Pointer down, up and click on the named object (handlers on it or its first handling parent), as the EventSystem sends them,
 		/// so a Button runs onClick and a Toggle flips when active and interactable. Returns false when nothing was found, a CanvasGroup
 		/// blocks raycasts, the Button/Toggle is not interactable, or no pointer handler exists.
+		/// The mouse button is sent as given (with its pointer id); a Button or Toggle takes a left click only, so another returns false there.
 		/// </summary>
-		public static bool Click(string objectName)
+		public static bool Click(string objectName, PointerEventData.InputButton button = PointerEventData.InputButton.Left)
 		{
 			var go = Pointable(objectName);
 			if (go == null) return false;
 			var clickGo = ExecuteEvents.GetEventHandler<IPointerClickHandler>(go);
 			Selectable control = null;
 			if (clickGo != null) { control = clickGo.GetComponent<Button>(); if (control == null) control = clickGo.GetComponent<Toggle>(); }
-			bool works = control != null && control.IsActive() && control.IsInteractable();
-			var data = Press(go, go.transform.position, -1);
+			bool works = control != null && control.IsActive() && control.IsInteractable() && button == PointerEventData.InputButton.Left;
+			var data = Press(go, go.transform.position, -1 - (int)button, button);
 			Release(go, data);
 			return control != null ? works : data.pointerPress != null;
 		}

@@ -15,6 +15,8 @@ namespace StandIn
 		public static void SetAxis(string name, float value) { Input.axes[name] = value; }
 		/// <summary>Down now, released automatically after the next frame.</summary>
 		public static void PressKey(KeyCode key) { Input.Press("k" + key); }
+		/// <summary>Held down until set up again.</summary>
+		public static void SetKey(KeyCode key, bool down) { Input.Set("k" + key, down); }
 		public static void SetTouches(params Touch[] touches) { Input.touchList = touches ?? new Touch[0]; }
 		public static void SetJoystickNames(params string[] names) { Input.joystickNames = names ?? new string[0]; }
 
