@@ -333,7 +333,7 @@ public class PlayJobTests : GameTest
 	}
 
 	[Fact]
-	public void OnMobileTheJoystickAimsASwipeFiresAndTapsAndRightClicksMakeSaltos()
+	public void OnMobileTheJoystickAimsASwipeFiresAndTapsRightClicksAndTheGestureButtonMakeSaltos()
 	{
 		Cannon cannon = EnterArena(mobile: true);
 		Host.SetTouches(new Touch());
@@ -362,6 +362,8 @@ public class PlayJobTests : GameTest
 		Assert.True(player.Tricks.MakingTrick);
 		Assert.True(Host.RunUntil(() => !player.Tricks.MakingTrick, 3));
 		Assert.Equal(score + 250, GameLevelProgress.Score);
+		Assert.True(Host.Click("GestureButton"));
+		Assert.True(player.Tricks.MakingTrick);
 		Assert.Equal(0, Host.ExceptionCount);
 	}
 

@@ -101,7 +101,7 @@ public static partial class Scenes
 		Go("MixpanelTracker").Add<MixpanelTracker>();
 	}
 
-	// The on-screen pads: a touch joystick, the gesture pad (taps, swipes) and the mouse buttons pad.
+	// The on-screen pads: a touch joystick, the gesture pad (taps, swipes), the mouse buttons pad and a gesture button.
 	static void InputPads()
 	{
 		var canvas = Canvas("InputCanvas");
@@ -116,6 +116,13 @@ public static partial class Scenes
 		input.touchGesturesPad = Img("GesturesPad", canvas.transform).gameObject.Add<TouchGesturesPad>();
 		Text("Label", input.touchGesturesPad.transform, "swipe to fire, tap for a salto");
 		input.mouseButtonsPad = Img("MouseButtonsPad", canvas.transform).gameObject.Add<MouseButtonsPad>();
+		// An on-screen button that taps the gestures pad (a salto), at its start or mirrored anchor.
+		var tap = Img("GestureButton", canvas.transform).gameObject.Add<CFTouchGestureButton>();
+		Text("Label", tap.transform, "salto");
+		tap.gesturesPad = input.touchGesturesPad;
+		tap.startPosition = Ui("GestureButtonStart", canvas.transform).At(700, -100, 0).transform;
+		tap.startPositionMirrored = Ui("GestureButtonStartMirrored", canvas.transform).At(-700, -100, 0).transform;
+		tap.Add<Button>().onClick.AddListener(tap.OnClick);
 	}
 
 	static void ResultsScreen()
