@@ -303,6 +303,10 @@ public class PlayJobTests : GameTest
 		Assert.True(Host.RunUntil(() => music.clip.name == "Loading", 2));
 		Assert.True(Host.RunUntil(() => music.clip.name == "Menu", 5));
 		Assert.True(music.isPlaying);
+		Host.SendApplicationFocus(false);
+		Assert.False(music.isPlaying);
+		Host.SendApplicationFocus(true);
+		Assert.True(music.isPlaying);
 		Assert.Equal(0, Host.ExceptionCount);
 	}
 

@@ -98,6 +98,7 @@ public static partial class Scenes
 		Btn("BuyCancel", buy.transform, buy.Button_Cancel);
 
 		Go("MenuAudio").Add<LevelAudioStart>().levelMusic = Clips.Background.Menu;
+		Go("ApplicationFocus").Add<ApplicationFocus>();
 	}
 
 	// The lock of a level or character card: icon shown while locked, the parts its unlock animation moves.
