@@ -109,7 +109,8 @@ public static class Program
 		return "view: " + SceneManager.GetActiveScene().name + (Time.timeScale == 0 ? " (paused)" : "");
 	}
 
-	// What the screen shows: the UI per root, the active panels, the HUD's score, time and altitude.
+	// What the screen shows: the UI per root, the active panels, the HUD's score, time, altitude and speed gauge,
+	// the 3D character previews, and what the audio plays.
 	static void Screen()
 	{
 		Console.WriteLine("--- screen at " + Time.time.ToString("0.00", CultureInfo.InvariantCulture) + "s ---");
@@ -120,5 +121,15 @@ public static class Program
 		if (Scenes.ScoreText != null)
 			Console.WriteLine("HUD" + (Scenes.ScoreText.gameObject.activeInHierarchy ? "" : " (hidden)") + ": score " + Scenes.ScoreText.text
 				+ ", time " + Scenes.TimeText.text + ", altitude " + Scenes.AltitudeText.text);
+		var gauge = Object.FindObjectOfType<PlayerHUDController>();
+		if (gauge) Console.WriteLine("speed gauge: fill " + N(gauge.speed.visuals.fillAmount) + ", colour " + C(gauge.speed.visuals.color));
+		foreach (var preview in Object.FindObjectsOfType<CharacterInGUI>().Where(c => c.player))
+			Console.WriteLine("preview [" + preview.name + "]: " + preview.player.characterType + ", pose " + preview.player.Character.GetComponent<Animator>().lastParameter);
+		AudioSource music = AudioManager.musicSource, wind = AudioManager.windSource;
+		Console.WriteLine("audio: music " + Playing(music) + ", wind " + Playing(wind) + " at volume " + N(wind.volume) + ", pitch " + N(wind.pitch));
 	}
+
+	static string N(float f) { return f.ToString("0.00", CultureInfo.InvariantCulture); }
+	static string C(Color c) { return "(" + N(c.r) + ", " + N(c.g) + ", " + N(c.b) + ")"; }
+	static string Playing(AudioSource s) { return (s.clip ? s.clip.name : "none") + (s.isPlaying ? " (playing)" : " (not playing)"); }
 }

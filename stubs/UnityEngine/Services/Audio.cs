@@ -1,4 +1,5 @@
-// Stand-in for Unity's AudioSource, AudioClip and AudioListener (not Unity): they keep their values and play state, no sound is made.
+// Stand-in for Unity's AudioSource, AudioClip and AudioListener (not Unity): they keep their values and play state, no sound is made
+// (PlayOneShot prints the effect's name).
 namespace UnityEngine
 {
 	public class AudioClip : Object
@@ -29,7 +30,12 @@ namespace UnityEngine
 		public void Play() { playing = true; paused = false; started = Time.time; }
 		public void Pause() { if (isPlaying) { paused = true; pausedAt = Time.time; } }
 		public void UnPause() { if (paused) { paused = false; started += Time.time - pausedAt; } }
-		public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { lastOneShotClip = clip; lastOneShotVolume = volumeScale; }
+		/// <summary>Prints the effect's name, as a player would hear it.</summary>
+		public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
+		{
+			System.Console.WriteLine("[PlayOneShot] " + (clip != null ? clip.name : "no clip"));
+			lastOneShotClip = clip; lastOneShotVolume = volumeScale;
+		}
 	}
 
 	public class AudioListener : Behaviour { }
