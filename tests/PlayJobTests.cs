@@ -1,5 +1,7 @@
 // The in-game jobs played as the program joins them: menu to arena, camera tour, aiming and firing, flight,
 // pick-ups, boosts and bounces, landing and level end, pause, audio, tutorial and the touch pads.
+using System;
+using System.IO;
 using System.Linq;
 using StandIn;
 using UnityEngine;
@@ -407,7 +409,7 @@ public class PlayJobTests : GameTest
 	[InlineData(-10, 1.2f, 20, 10, 20, "LandFailFloor", 0)]
 	[InlineData(-10, 1.2f, 20, 0, 5, "LandSuccess", 0)]
 	[InlineData(0, 1.5f, 230, 0, 5, "LandSuccess", 2500)]
-	[InlineData(-38.6f, 51.5f, 46, 0, 2, "LandSuccess", 0)]
+	[InlineData(-70, 51.5f, 62, 0, 2, "LandSuccess", 0)]
 	public void LandingKindFollowsImpactAngleSpeedAndSurface(float x, float y, float z, float pitch, float speed, string pose, int ring)
 	{
 		Player player = Launch(EnterArena());
@@ -422,21 +424,40 @@ public class PlayJobTests : GameTest
 		Assert.Equal(0, Host.ExceptionCount);
 	}
 
-	// A wall on the wall-bounce layer (its face at z 119), hit head-on or at a glancing angle.
+	// The arena's wall, its face at z 60 square to the cannon's line: a shot turned 40 degrees left meets the face, logs the
+	// cosine of the angle between its heading and the face's normal and is sent away; then the player, placed before the
+	// face, hits it head-on or at a glancing angle.
 	[Theory]
-	[InlineData(60, 116, 0, 0.5f)]
-	[InlineData(40, 118.4f, 80, 1)]
+	[InlineData(-70, 57, 0, 0.5f)]
+	[InlineData(-50, 59.4f, -80, 1)]
 	public void WallBounceTurnsThePlayerAwayAndKeepsMoreSpeedTheMoreGlancingTheHit(float x, float z, float yaw, float kept)
 	{
-		Player player = Launch(EnterArena());
-		var wall = new GameObject("TestWall") { layer = Scenes.Wall };
-		wall.AddComponent<BoxCollider>().size = new Vector3(60, 40, 2);
-		wall.transform.position = new Vector3(60, 20, 120);
+		Cannon cannon = EnterArena();
+		Press("Jump");
+		Assert.True(Host.RunUntil(() => cannon.Input.enabled, 3));
+		Host.SetAxis("Horizontal", -1);
+		Host.Run(1);
+		Host.SetAxis("Horizontal", 0);
+		Player player = Launch(cannon);
+		bool hit = false;
+		Vector3 heading = Vector3.zero, at = Vector3.zero;
+		player.Collision.PreWallbounce += c => { hit = true; heading = player.Transform.MovementForward; at = player.cachedTransform.position; };
+		TextWriter console = Console.Out;
+		var log = new StringWriter();
+		Console.SetOut(log);
+		try { Assert.True(Host.RunUntil(() => hit, 6)); }
+		finally { Console.SetOut(console); }
+		float angle = Vector3.Angle(heading, Vector3.forward); // of incidence, between the heading and the face's normal (along z)
+		Assert.InRange(angle, 38, 43);
+		Assert.InRange(at.z, 59, 60);
+		Assert.Contains("dot: " + Mathf.Cos(angle * Mathf.Deg2Rad).ToString("0.00"), log.ToString());
+		Host.Run(0.6f);
+		Assert.True(player.cachedTransform.forward.z < 0);
+
+		hit = false;
 		player.Transform.UpdatePosition(new Vector3(x, 20, z));
 		player.Transform.UpdateRotation(Quaternion.Euler(0, yaw, 0));
 		player.Transform.CurrentSpeed = 16;
-		bool hit = false;
-		player.Collision.PreWallbounce += c => hit = true;
 		float speed = 0;
 		Assert.True(Host.RunUntil(() => { if (!hit) speed = player.Transform.CurrentSpeed; return hit; }, 1));
 		Host.Run(0.6f);

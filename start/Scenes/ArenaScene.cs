@@ -77,7 +77,7 @@ public static partial class Scenes
 		LandingTarget(new Vector3(0, 0, 230));
 
 		// Bounce pads off the course (the cannon turned 20 degrees right: reflect, 40 right: fixed
-		// direction, 20 left: sphere) and a wall (40 left).
+		// direction, 20 left: sphere) and a wall (30 to 60 left).
 		foreach (PlayerBouncePad.DirectionType pad in Enum.GetValues(typeof(PlayerBouncePad.DirectionType)))
 		{
 			Vector3 dir = Quaternion.Euler(0, Arr(20, 40, -20)[(int)pad], 0) * Vector3.forward;
@@ -94,11 +94,9 @@ public static partial class Scenes
 			looks.fixedDirectionVisuals = Go("Fixed", go.transform);
 			looks.sphereDirectionVisuals = Go("Sphere", go.transform);
 		}
-		Vector3 left = Quaternion.Euler(0, -40, 0) * Vector3.forward;
-		var wall = Go("Wall");
-		wall.transform.position = left * 60 + Vector3.up * 20;
-		wall.transform.rotation = Quaternion.LookRotation(left);
-		wall.Box(new Vector3(40, 60, 4), false, Wall);
+		// Axis-aligned, as the stand-in collides boxes: its face (z 60) is square to the cannon's line,
+		// so a shot turned left meets it at the angle it was turned.
+		Go("Wall").At(-70, 20, 62).Box(new Vector3(80, 60, 4), false, Wall);
 
 		Go("LevelAudio").Add<LevelAudioStart>().levelMusic = (Clips.Background)Enum.Parse(typeof(Clips.Background),
 			arena == CF_GameArenas.Infinite ? "SwissAlps" : arena.ToString());
