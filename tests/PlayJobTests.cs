@@ -446,12 +446,9 @@ public class PlayJobTests : GameTest
 	}
 
 	// The arena's wall, its face at z 60 square to the cannon's line: a shot turned 40 degrees left meets the face, logs the
-	// cosine of the angle between its heading and the face's normal and is sent away; then the player, placed before the
-	// face, hits it head-on or at a glancing angle.
-	[Theory]
-	[InlineData(-70, 57, 0, 0.5f)]
-	[InlineData(-50, 59.4f, -80, 1)]
-	public void WallBounceTurnsThePlayerAwayAndKeepsMoreSpeedTheMoreGlancingTheHit(float x, float z, float yaw, float kept)
+	// cosine of the angle between its heading and the face's normal and is sent away.
+	[Fact]
+	public void AShotTurnedLeftBouncesAtTheWallsFace()
 	{
 		Cannon cannon = EnterArena();
 		Press("Jump");
@@ -474,8 +471,18 @@ public class PlayJobTests : GameTest
 		Assert.Contains("dot: " + Mathf.Cos(angle * Mathf.Deg2Rad).ToString("0.00"), log.ToString());
 		Host.Run(0.6f);
 		Assert.True(player.cachedTransform.forward.z < 0);
+		Assert.Equal(0, Host.ExceptionCount);
+	}
 
-		hit = false;
+	// The player placed before the arena's wall hits its face head-on or at a glancing angle.
+	[Theory]
+	[InlineData(-70, 57, 0, 0.5f)]
+	[InlineData(-50, 59.4f, -80, 1)]
+	public void WallBounceTurnsThePlayerAwayAndKeepsMoreSpeedTheMoreGlancingTheHit(float x, float z, float yaw, float kept)
+	{
+		Player player = Launch(EnterArena());
+		bool hit = false;
+		player.Collision.PreWallbounce += c => hit = true;
 		player.Transform.UpdatePosition(new Vector3(x, 20, z));
 		player.Transform.UpdateRotation(Quaternion.Euler(0, yaw, 0));
 		player.Transform.CurrentSpeed = 16;
