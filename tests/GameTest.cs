@@ -69,6 +69,17 @@ public abstract class GameTest : IDisposable
 		return http;
 	}
 
+	// What the action prints (the game's log lines).
+	protected static string Log(Action action)
+	{
+		TextWriter was = Console.Out;
+		var log = new StringWriter();
+		Console.SetOut(log);
+		try { action(); }
+		finally { Console.SetOut(was); }
+		return log.ToString();
+	}
+
 	public virtual void Dispose()
 	{
 		try { Directory.Delete(DataDir, true); } catch (IOException) { }

@@ -67,16 +67,6 @@ public partial class MenuJobTests : GameTest
 		return IPanel.Find<ResultsPanel>();
 	}
 
-	static string Log(Action action)
-	{
-		TextWriter was = Console.Out;
-		var log = new StringWriter();
-		Console.SetOut(log);
-		try { action(); }
-		finally { Console.SetOut(was); }
-		return log.ToString();
-	}
-
 	[Fact]
 	public void FirstStartMakesProfileOneAndItsNameAndEmailSurviveARestart()
 	{

@@ -1,7 +1,5 @@
 // The in-game jobs played as the program joins them: menu to arena, camera tour, aiming and firing, flight,
 // pick-ups, boosts and bounces, landing and level end, pause, audio, tutorial and the touch pads.
-using System;
-using System.IO;
 using System.Linq;
 using StandIn;
 using UnityEngine;
@@ -44,6 +42,17 @@ public class PlayJobTests : GameTest
 		Press("Jump");
 		Assert.True(Host.RunUntil(() => Scenes.ScenePlayer.Input.enabled, 2));
 		return Scenes.ScenePlayer;
+	}
+
+	// Skips the tour, turns the cannon with the Horizontal axis for the given time, then launches.
+	static Player LaunchTurned(Cannon cannon, float horizontal, float seconds)
+	{
+		Press("Jump");
+		Assert.True(Host.RunUntil(() => cannon.Input.enabled, 3));
+		Host.SetAxis("Horizontal", horizontal);
+		Host.Run(seconds);
+		Host.SetAxis("Horizontal", 0);
+		return Launch(cannon);
 	}
 
 	[Fact]
@@ -113,13 +122,7 @@ public class PlayJobTests : GameTest
 	[Fact]
 	public void FlightTradesPitchForSpeedRecordsAltitudeAndScoresASalto()
 	{
-		Cannon cannon = EnterArena();
-		Press("Jump");
-		Assert.True(Host.RunUntil(() => cannon.Input.enabled, 3));
-		Host.SetAxis("Horizontal", 1);
-		Host.Run(2);
-		Host.SetAxis("Horizontal", 0);
-		Player player = Launch(cannon);
+		Player player = LaunchTurned(EnterArena(), 1, 2);
 		Host.Run(0.5f);
 		float level = player.Transform.CurrentSpeed;
 		Host.SetAxis("Vertical", 1);
@@ -176,15 +179,10 @@ public class PlayJobTests : GameTest
 	[Fact]
 	public void BouncePadsTurnThePlayerBoostsRaiseSpeedAndSlowDownZonesBrake()
 	{
-		Cannon cannon = EnterArena();
-		Press("Jump");
-		Assert.True(Host.RunUntil(() => cannon.Input.enabled, 3));
-		Host.SetAxis("Horizontal", 1);
-		Host.Run(0.5f);
-		Host.SetAxis("Horizontal", 0);
 		PlayerBouncePad bounced = null;
 		PlayerBouncePad.PadBounced += pad => bounced = pad;
-		Player player = Launch(cannon);
+		Cannon cannon = EnterArena();
+		Player player = LaunchTurned(cannon, 1, 0.5f);
 		Vector3 heading = player.cachedTransform.forward;
 		Assert.True(Host.RunUntil(() => bounced != null, 5));
 		Host.Step();
@@ -450,25 +448,15 @@ public class PlayJobTests : GameTest
 	[Fact]
 	public void AShotTurnedLeftBouncesAtTheWallsFace()
 	{
-		Cannon cannon = EnterArena();
-		Press("Jump");
-		Assert.True(Host.RunUntil(() => cannon.Input.enabled, 3));
-		Host.SetAxis("Horizontal", -1);
-		Host.Run(1);
-		Host.SetAxis("Horizontal", 0);
-		Player player = Launch(cannon);
+		Player player = LaunchTurned(EnterArena(), -1, 1);
 		bool hit = false;
 		Vector3 heading = Vector3.zero, at = Vector3.zero;
 		player.Collision.PreWallbounce += c => { hit = true; heading = player.Transform.MovementForward; at = player.cachedTransform.position; };
-		TextWriter console = Console.Out;
-		var log = new StringWriter();
-		Console.SetOut(log);
-		try { Assert.True(Host.RunUntil(() => hit, 6)); }
-		finally { Console.SetOut(console); }
+		string log = Log(() => Assert.True(Host.RunUntil(() => hit, 6)));
 		float angle = Vector3.Angle(heading, Vector3.forward); // of incidence, between the heading and the face's normal (along z)
 		Assert.InRange(angle, 38, 43);
 		Assert.InRange(at.z, 59, 60);
-		Assert.Contains("dot: " + Mathf.Cos(angle * Mathf.Deg2Rad).ToString("0.00"), log.ToString());
+		Assert.Contains("dot: " + Mathf.Cos(angle * Mathf.Deg2Rad).ToString("0.00"), log);
 		Host.Run(0.6f);
 		Assert.True(player.cachedTransform.forward.z < 0);
 		Assert.Equal(0, Host.ExceptionCount);
