@@ -28,7 +28,7 @@ public class Mixpanel : MonoBehaviour
         {
             var mgo = new GameObject("[Mixpanel Monobehaviour]");
             DontDestroyOnLoad(mgo);
-            mixpanelMono = mgo.AddComponent<MonoBehaviour>();
+            mixpanelMono = mgo.AddComponent<Mixpanel>();
         }
         mixpanelAPIToken = token;
         outstandingCalls = 0;

@@ -7,6 +7,8 @@ public class SceneLoader
 {
     private static MonoBehaviour coroutineHelper;
 
+    private class CoroutineHelperMono : MonoBehaviour { }
+
     public static string MainScene = null;
 
     public static string CurrentSceneName
@@ -20,7 +22,7 @@ public class SceneLoader
         {
             if (coroutineHelper == null)
             {
-                coroutineHelper = new GameObject("_helper").AddComponent<MonoBehaviour>();
+                coroutineHelper = new GameObject("_helper").AddComponent<CoroutineHelperMono>();
                 // Keeps the helper alive across the scene loads its own coroutines start, so
                 // loading "Loading" does not destroy it and stop the coroutine midway.
                 MonoBehaviour.DontDestroyOnLoad (coroutineHelper.gameObject);

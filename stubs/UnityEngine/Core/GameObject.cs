@@ -56,6 +56,12 @@ namespace UnityEngine
 				if (type == typeof(RectTransform) && !(transformField is RectTransform)) transformField = transformField.BecomeRect();
 				return transformField;
 			}
+			// As Unity: the engine's own base types and abstract classes can't be added.
+			if (type.IsAbstract || type == typeof(Component) || type == typeof(Behaviour) || type == typeof(MonoBehaviour))
+			{
+				Debug.LogError("Cannot add component of type '" + type.Name + "' because it is abstract. Add a derived class instead.");
+				return null;
+			}
 			if (require)
 			{
 				// As Unity: a component added for [RequireComponent] is handed out by a later AddComponent of its type.
