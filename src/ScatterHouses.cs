@@ -37,7 +37,8 @@ public class ScatterHouses : MonoBehaviour
 		Transform[] componentsInChildren = base.GetComponentsInChildren<Transform>();
 		foreach (Transform transform in componentsInChildren)
 		{
-			if (!(transform == base.transform))
+			// A child destroyed with its parent above is skipped.
+			if (transform != null && !(transform == base.transform))
 			{
 				UnityEngine.Object.DestroyImmediate(transform.gameObject);
 			}

@@ -103,7 +103,10 @@ public static class Sequences
 		{
 			// The caller's callback runs before the exception, so a duplicate play still completes
 			// the caller's flow.
-			sequenceFinishedCallback.Invoke();
+			if (sequenceFinishedCallback != null)
+			{
+				sequenceFinishedCallback.Invoke();
+			}
 			throw new Exception("[Sequences] Sequence '" + sequenceName + "' is already running!");
 		}
 		Sequence sequence = new Sequence(sequenceName);
@@ -114,6 +117,22 @@ public static class Sequences
 		SequenceDelegate delegateList;
 		if (sequenceHandlers.TryGetValue(sequence.name, out delegateList))
 		{
+			// Each handler's finished callback decrements the shared count, so the sequence ends
+			// only after all of them have reported. The play itself counts as one until every
+			// handler has been started, so a handler that finishes at once can't end it early, and
+			// a play that no handler took part in ends when the count is released below.
+			Action localFinishedCallback = () => {
+				sequence.activeRegistered--;
+				if (sequence.activeRegistered <= 0)
+				{
+					currentSequences.Remove (sequence.name);
+					if (sequence.finishedCallback != null)
+					{
+						sequence.finishedCallback.Invoke ();
+					}
+				}
+			};
+			sequence.activeRegistered++;
 			if (delegateList != null)
 			{
 				Delegate[] handlers = delegateList.GetInvocationList();
@@ -121,24 +140,11 @@ public static class Sequences
 				{
 					try
 					{
-						// Each handler gets its own callback that decrements the shared count, so
-						// the sequence ends only after all of them have reported.
-						Action localFinishedCallback = () => {
-							sequence.activeRegistered--;
-							if (sequence.activeRegistered <= 0)
-							{
-								currentSequences.Remove (sequence.name);
-								if (sequence.finishedCallback != null)
-								{
-									sequence.finishedCallback.Invoke ();
-								}
-							}
-						};
 						Action localStoppedHandler;
-						bool canContinue = callback.Invoke (sequence.name, sequenceStarter, localFinishedCallback, out localStoppedHandler);
-						// Incremented only after Invoke returns, so a handler that throws is never
-						// counted.
+						// Counted before Invoke, as the handler may report at once; a handler that
+						// throws is uncounted again.
 						sequence.activeRegistered++;
+						bool canContinue = callback.Invoke (sequence.name, sequenceStarter, localFinishedCallback, out localStoppedHandler);
 
 						if (localStoppedHandler != null)
 						{
@@ -153,6 +159,7 @@ public static class Sequences
 					catch (Exception e)
 					{
 						Debug.LogError (string.Format("[Sequences] PlaySequence ({0}), Exception caught: {1}\nUnregistering handler...", sequence.name, e.ToString()));
+						sequence.activeRegistered--;
 						// A handler that throws is removed from the registered list for later
 						// plays of this sequence.
 						delegateList -= callback;
@@ -160,6 +167,7 @@ public static class Sequences
 					}
 				}
 			}
+			localFinishedCallback ();
 		}
 		else
 		{

@@ -12,7 +12,8 @@ public class SetOnHeight : MonoBehaviour {
 		Debug.Log("Number of transforms:"+allTransforms.Length);
 		foreach(Transform obj in allTransforms)
 		{
-			if(obj==this.transform)
+			// A child destroyed with its parent below is skipped.
+			if(obj==this.transform || obj==null)
 				continue;
 			
 			RaycastHit hit;

@@ -171,6 +171,7 @@ public partial class MenuJobTests
 			var height = Go("Heights").Add<SetOnHeight>();
 			height.groundLayer = 1;
 			Transform[] placed = Children(height, new Vector3(2, 7, 2), new Vector3(200, 7, 0));
+			Children(placed[1], new Vector3(0, 0, 300));
 			on["SetOnHeight.SetHeight"] = height;
 			check["SetOnHeight.SetHeight"] = () => { Near(new Vector3(2, 0, 2), placed[0].position); Assert.True(placed[1] == null); };
 

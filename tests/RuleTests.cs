@@ -117,6 +117,31 @@ public class RuleTests : GameTest
 		Sequences.PlaySequence("Nobody", this, () => finished++);
 		Assert.Equal(12, finished);
 		Assert.False(Sequences.IsSequenceActive("Nobody"));
+
+		// A handler that reports at once doesn't end the play before the others have reported.
+		Sequences.RegisterSequenceHandler("Jump", (string name, object starter, Action done, out Action stop) =>
+		{
+			stop = null;
+			done();
+			return true;
+		});
+		Sequences.RegisterSequenceHandler("Jump", handler(true));
+		Sequences.PlaySequence("Jump", this, () => finished++);
+		Assert.Equal(12, finished);
+		Assert.True(Sequences.IsSequenceActive("Jump"));
+		reports[reports.Count - 1]();
+		Assert.Equal(13, finished);
+		Assert.False(Sequences.IsSequenceActive("Jump"));
+
+		// A play that no handler took part in (all unregistered, or all throwing) finishes at once.
+		Sequences.SequenceDelegate gone = handler(true);
+		Sequences.RegisterSequenceHandler("Gone", gone);
+		Sequences.UnregisterSequenceHandler("Gone", gone);
+		Sequences.RegisterSequenceHandler("Broken", (string name, object starter, Action done, out Action stop) => throw new InvalidOperationException());
+		Sequences.PlaySequence("Gone", this, () => finished++);
+		Sequences.PlaySequence("Broken", this, () => finished++);
+		Assert.Equal(15, finished);
+		Assert.False(Sequences.IsSequenceActive("Gone") || Sequences.IsSequenceActive("Broken"));
 	}
 
 	[Fact]

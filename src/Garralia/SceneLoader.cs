@@ -44,7 +44,6 @@ namespace Garralia
 
             // Additive loading keeps the current scenes alive until the coroutine unloads them.
             SceneManager.LoadScene(loadingSceneName, LoadSceneMode.Additive);
-            SceneManager.SetActiveScene(SceneManager.GetSceneByName(loadingSceneName));
             GetEmptyMono().StartCoroutine(LoadNewSceneAsync(sceneToLoad, additiveScenes));
         }
 
@@ -97,9 +96,11 @@ namespace Garralia
                 yield return null;
             }
 
-            // Additive scenes fully load and activate while the main scene is still held.
+            // Async loads run in order, so the held main scene would block the additive scenes
+            // queued behind it: it activates first, then they fully load and activate.
             if (additiveScenes != null)
             {
+                loading.allowSceneActivation = true;
                 foreach (var sceneName in additiveScenes)
                 {
                     AsyncOperation loadingAdditive = SceneManager.LoadSceneAsync(sceneName, LoadSceneMode.Additive);

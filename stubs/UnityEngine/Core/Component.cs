@@ -10,7 +10,8 @@ namespace UnityEngine
 		internal GameObject gameObjectField;
 		internal bool autoAdded;
 
-		public GameObject gameObject { get { return gameObjectField; } }
+		// As Unity: a destroyed component's game object can't be reached.
+		public GameObject gameObject { get { if (destroyed) throw new MissingReferenceException("The object of type '" + GetType().Name + "' has been destroyed but you are still trying to access it."); return gameObjectField; } }
 		public Transform transform { get { return gameObjectField?.transform; } }
 
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
@@ -21,6 +22,8 @@ namespace UnityEngine
 		public T GetComponentInParent<T>() { return gameObject.GetComponentInParent<T>(); }
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { gameObject.SendMessage(methodName, value, options); }
 	}
+
+	public class MissingReferenceException : Exception { public MissingReferenceException(string message) : base(message) { } }
 
 	public class Behaviour : Component
 	{

@@ -84,7 +84,7 @@ namespace UnityEngine
 				Finish(m);
 			}
 			obj.destroyed = true;
-			if (obj is Component comp && comp.gameObject != null) comp.gameObject.components.Remove(comp);
+			if (obj is Component comp && comp.gameObjectField != null) comp.gameObjectField.components.Remove(comp);
 		}
 
 		static void Finish(MonoBehaviour mb)

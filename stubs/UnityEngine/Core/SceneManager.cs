@@ -41,7 +41,7 @@ namespace UnityEngine.SceneManagement
 
 		public static bool SetActiveScene(Scene scene)
 		{
-			if (!scene.isLoaded || !scenes.Contains(scene.data)) return false;
+			if (!scene.isLoaded || !scenes.Contains(scene.data)) throw new ArgumentException("SceneManager.SetActiveScene failed; scene '" + scene.name + "' is not loaded and therefore cannot be set active");
 			active = scene.data;
 			return true;
 		}
@@ -66,15 +66,19 @@ namespace UnityEngine.SceneManagement
 		}
 
 		// End of frame: synchronous loads happen; async ones advance 0.3 a frame, held at 0.9 until activation is allowed.
+		// As Unity: async loads run in order, so the ones behind a held load wait for it.
 		internal static void ProcessPending()
 		{
+			bool held = false;
 			foreach (var p in pending.ToArray())
 			{
 				if (p.scene.unloaded) { pending.Remove(p); if (p.op != null) { p.op.done = true; p.op.progressField = 1f; } continue; }
 				if (p.op != null)
 				{
+					if (held) continue;
 					p.op.progressField = Math.Min(0.9f, p.op.progressField + 0.3f);
-					if (p.op.progressField < 0.9f - 1e-4f || !p.op.allowSceneActivation) continue;
+					held = !p.op.allowSceneActivation;
+					if (p.op.progressField < 0.9f - 1e-4f || held) continue;
 				}
 				pending.Remove(p);
 				Load(p.scene, p.mode);
