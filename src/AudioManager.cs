@@ -67,7 +67,7 @@ public class AudioManager
 	}
 
 	/// <summary>
-	/// Set by Pause: true only if wind was playing at that moment.
+	/// Set by Pause when it pauses a playing wind; cleared by UnPause as it resumes it.
 	/// </summary>
 	private static bool WindPause;
 
@@ -140,10 +140,6 @@ public class AudioManager
 			AudioManager.WindPause = true;
 			AudioManager.PauseWind();
 		}
-		else
-		{
-			AudioManager.WindPause = false;
-		}
 	}
 
 	public static void UnPause()
@@ -151,6 +147,7 @@ public class AudioManager
 		AudioManager.musicSource.UnPause();
 		if (AudioManager.WindPause)
 		{
+			AudioManager.WindPause = false;
 			AudioManager.UnPauseWind();
 		}
 	}

@@ -315,6 +315,13 @@ public class PlayJobTests : GameTest
 		Assert.False(wind.isPlaying);
 		Assert.True(Host.Click("ResumeButton"));
 		Assert.True(wind.isPlaying);
+		// Focus lost during the resume countdown, with both callbacks as a mobile platform sends them: the wind comes back.
+		Host.SendApplicationFocus(false);
+		Host.SendApplicationPause(true);
+		Assert.False(wind.isPlaying);
+		Host.SendApplicationPause(false);
+		Host.SendApplicationFocus(true);
+		Assert.True(wind.isPlaying);
 		// Its first full letter set was already celebrated: the results follow the landing.
 		GameProgress.SetVariable("CutsceneShownSpanishArenaFinished", true);
 		Assert.True(Host.RunUntil(() => player.IsLanded, 60));
