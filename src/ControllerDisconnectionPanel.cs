@@ -15,12 +15,13 @@ public class ControllerDisconnectionPanel : MonoBehaviour
 
 	protected virtual void Awake()
 	{
-		// A duplicate from a reloaded scene disables itself and leaves the persistent instance in
-		// charge.
+		// A duplicate from a reloaded scene disables and hides itself and leaves the persistent
+		// instance in charge.
 		if(instance != null && instance != this)
 		{
 			//#Only one of these panels should be active at the same time. Bail if we're not the instance.
 			enabled = false;
+			gameObject.SetActive(false);
 			return;
 		}
 		instance = this;

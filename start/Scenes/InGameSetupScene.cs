@@ -91,13 +91,10 @@ public static partial class Scenes
 
 		Canvas("Yells").Add<YellManager>();
 		Go("ApplicationFocus").Add<ApplicationFocus>();
-		// A single persistent panel: one kept from an earlier level stays in charge.
-		if (!ControllerDisconnectionPanel.instance)
-		{
-			var disconnected = Canvas("ControllerDisconnected").Add<ControllerDisconnectionPanel>();
-			Text("Message", disconnected.transform, "Controller disconnected");
-			Btn("ControllerCancel", disconnected.transform, disconnected.CancelPanel);
-		}
+		// In every load of the scene, as in its file: one kept from an earlier level stays in charge.
+		var disconnected = Canvas("ControllerDisconnected").Add<ControllerDisconnectionPanel>();
+		Text("Message", disconnected.transform, "Controller disconnected");
+		Btn("ControllerCancel", disconnected.transform, disconnected.CancelPanel);
 		Go("MixpanelTracker").Add<MixpanelTracker>();
 	}
 
