@@ -9,6 +9,7 @@ public class IfMobileDisable : MonoBehaviour {
     /// Awake runs before the first frame, so the object never appears on load.
     /// </summary>
     private void Awake() {
-        gameObject.SetActive (false);
+        if (Application.isMobilePlatform)
+            gameObject.SetActive (false);
     }
 }

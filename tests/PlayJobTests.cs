@@ -400,6 +400,20 @@ public class PlayJobTests : GameTest
 	}
 
 	[Fact]
+	public void AnObjectMarkedToBeDisabledOnMobileStaysOnTheDesktop()
+	{
+		Host.IsMobile = true;
+		GameObject onMobile = new GameObject("DesktopOnly");
+		onMobile.AddComponent<IfMobileDisable>();
+		Host.IsMobile = false;
+		GameObject onDesktop = new GameObject("DesktopOnly");
+		onDesktop.AddComponent<IfMobileDisable>();
+		Host.Step();
+		Assert.False(onMobile.activeSelf);
+		Assert.True(onDesktop.activeSelf);
+	}
+
+	[Fact]
 	public void RankCountsTheThresholdsReached()
 	{
 		EnterArena();
