@@ -4,10 +4,11 @@ using UnityEngine.UI;
 public class PlayerHUDController : MonoBehaviour
 {
 
+    [SerializeField]
     private Player player;
 
     [Header("Settings")]
-    public bool autoFindPlayer = false;
+    public bool autoFindPlayer = true;
 
     [Range(0, 1)]
     public float maximumAngle;

@@ -150,6 +150,20 @@ public class PlayJobTests : GameTest
 	}
 
 	[Fact]
+	public void ASpeedGaugeLeftAtItsDefaultSettingsFindsThePlayerAndShowsOnlyInFlight()
+	{
+		Cannon cannon = EnterArena();
+		var gauge = Build.Add<PlayerHUDController>("DefaultGauge", GameObject.Find("HUD").transform, true);
+		gauge.speed.visuals = Build.Add<UnityEngine.UI.Image>(gauge);
+		gauge.speed.colors = new[] { Color.green, Color.red };
+		Host.Step();
+		Assert.False(gauge.gameObject.activeSelf);
+		Launch(cannon);
+		Assert.True(gauge.gameObject.activeSelf);
+		Assert.Equal(0, Host.ExceptionCount);
+	}
+
+	[Fact]
 	public void PickUpsScoreCoinsRecordLettersAndTheFlagTourRevealsTheLastLetterBeforePlayResumes()
 	{
 		Player player = Launch(EnterArena());
