@@ -88,6 +88,7 @@ public class PanelAnimatorGroup : IPanelAnimator {
 
 
 		//QUEUE TYPE
+		RegisterPanel(panel);
 		switch (queueType) {
 
 		case QueueType.Simultaneously:

@@ -1,5 +1,6 @@
-// Rules and branches of the save system, sequences, panel registry, online scores, analytics and profiles.
+// Rules and branches of the save system, sequences, panel registry and animators, online scores, analytics and profiles.
 using System;
+using System.Collections;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
@@ -155,6 +156,36 @@ public class RuleTests : GameTest
 		Assert.Null(IPanel.Find("credits"));
 		Assert.Same(menu, IPanel.GetActivePanel());
 		Assert.Same(menu, IPanel.Find<IPanel>());
+	}
+
+	// A child animator that finishes half a second after it starts.
+	class SlowAnimator : IPanelAnimator
+	{
+		public override bool Animate(IPanel panel, PanelAnimatorDelegate onFinish)
+		{
+			StartCoroutine(Finish(panel, onFinish));
+			return true;
+		}
+
+		IEnumerator Finish(IPanel panel, PanelAnimatorDelegate onFinish)
+		{
+			yield return new WaitForSeconds(0.5f);
+			onFinish(this, panel);
+		}
+	}
+
+	[Fact]
+	public void AnAnimatorGroupAnimatingAPanelAgainStopsItsEarlierRun()
+	{
+		var group = new GameObject("Group").AddComponent<PanelAnimatorGroup>();
+		group.animators = new IPanelAnimator[] { new GameObject("Slow").AddComponent<SlowAnimator>() };
+		IPanel panel = new GameObject("Panel").AddComponent<IPanel>();
+		var finished = new List<string>();
+		group.Animate(panel, (a, p) => finished.Add("first"));
+		Host.Run(0.25f);
+		group.Animate(panel, (a, p) => finished.Add("second"));
+		Host.Run(1);
+		Assert.Equal(new[] { "second" }, finished);
 	}
 
 	[Fact]
