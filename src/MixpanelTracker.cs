@@ -20,10 +20,14 @@ public class MixpanelTracker : MonoBehaviour
         DontDestroyOnLoad(this.gameObject);
     }
 
+    bool quitting;
+
     void OnApplicationQuit()
     {
-        // Cancelling and then re-requesting quit leaves the outcome to Unity's quit handling on
-        // each platform.
+        // The first quit is cancelled and requested again; that second request goes through.
+        if (quitting)
+            return;
+        quitting = true;
         Application.CancelQuit();
         Application.Quit();
     }

@@ -259,6 +259,24 @@ public class RuleTests : GameTest
 		finally { http.Close(); }
 	}
 
+	// Counts the quit messages the application sends.
+	class QuitProbe : MonoBehaviour
+	{
+		public int quits;
+		void OnApplicationQuit() { quits++; }
+	}
+
+	[Fact]
+	public void TheAnalyticsTrackerLetsTheApplicationQuit()
+	{
+		new GameObject("MixpanelTracker").AddComponent<MixpanelTracker>();
+		var probe = new GameObject("Probe").AddComponent<QuitProbe>();
+		Application.Quit();
+		Host.Run(1);
+		Assert.True(Host.QuitRequested);
+		Assert.Equal(2, probe.quits);
+	}
+
 	[Fact]
 	public void UserProfileFollowsTheLoadedSlot()
 	{

@@ -33,7 +33,8 @@ namespace UnityEngine
 		}
 
 		public static void Quit() { StandIn.Host.QuitRequested = true; }
-		public static void CancelQuit() { }
+		// As Unity: a quit cancelled in OnApplicationQuit is dropped; a later Quit asks again.
+		public static void CancelQuit() { StandIn.Host.QuitRequested = false; Engine.quitSent = false; }
 	}
 
 	public static class Debug
