@@ -107,8 +107,8 @@ public class CharacterInGUI : MonoBehaviour
     }
 
     /// <summary>
-    /// Runs until stopped. Each call from here stops this coroutine by name and does not restart
-    /// it, because only IdleStand restarts the loop, so in practice one variation plays.
+    /// Runs until stopped. It plays each variation on the animations directly, since
+    /// PlayCharacterAnimation would stop this coroutine by name.
     /// </summary>
     protected virtual IEnumerator RunRandomIdleVariety()
     {
@@ -120,7 +120,7 @@ public class CharacterInGUI : MonoBehaviour
 
         while(true)
         {
-            PlayCharacterAnimation(animations[Random.Range(0, animations.Length)]);
+            player.Animations.PlayAnimation(animations[Random.Range(0, animations.Length)]);
             yield return new WaitForSeconds(Random.Range(idleVarietyIntervalMin, idleVarietyIntervalMax));
         }
     }
