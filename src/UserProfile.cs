@@ -118,7 +118,7 @@ public class UserProfile
 			slot["email"] = value;
 			slot.Save();
 			// Only the active profile notifies the online handler of an e-mail change.
-			if (Current == this) {
+			if (Current != null && Current.Index == Index) {
 				GameUpAPIHandler.HandleProfileUpdated(this);
 			}
 		}
