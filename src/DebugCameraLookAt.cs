@@ -22,7 +22,8 @@ public class DebugCameraLookAt : MonoBehaviour
 	void OnDrawGizmos()
 	{
 		Gizmos.color = color;
-		// Throws when lookAt is unassigned.
+		if (lookAt == null)
+			return;
 		Gizmos.DrawLine(transform.position, lookAt.position);
 	}
 }
