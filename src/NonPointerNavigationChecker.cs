@@ -41,7 +41,7 @@ using UnityEngine.EventSystems;
 			//this way when the gamepad press is not recognized
 			//somehow, the selection is being restarted to first object
 
-			if(Enabled && IsEnabled)
+			if(Enabled && IsEnabled && EventSystem.current != null)
 			{
 				EventSystem.current.SetSelectedGameObject(null);
 			}
