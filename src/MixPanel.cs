@@ -158,9 +158,9 @@ public class Mixpanel : MonoBehaviour
             Debug.LogWarning("[Mixpanel] Error processing event: " + www.text);
         }
 
-        // The counter is only decremented while it is not negative. After InitializeMixpanel
-        // resets it mid-send, it can reach -1.
-        if (outstandingCalls >= 0)
+        // The counter is only decremented while it is above zero, so a send that completes after
+        // InitializeMixpanel reset it leaves it at zero.
+        if (outstandingCalls > 0)
         {
             outstandingCalls--;
         }
@@ -191,7 +191,7 @@ public class Mixpanel : MonoBehaviour
             Debug.LogWarning("[Mixpanel] Error processing user event: " + www.text);
         }
 
-        if (outstandingCalls >= 0)
+        if (outstandingCalls > 0)
         {
             outstandingCalls--;
         }
@@ -209,7 +209,7 @@ public class Mixpanel : MonoBehaviour
 
         WWW www = new WWW(url);
 
-        if (outstandingCalls >= 0)
+        if (outstandingCalls > 0)
         {
             outstandingCalls--;
         }
