@@ -150,6 +150,20 @@ public class PlayJobTests : GameTest
 	}
 
 	[Fact]
+	public void ASpeedGaugeLeftAtItsDefaultSettingsFindsThePlayerAndShowsOnlyInFlight()
+	{
+		Cannon cannon = EnterArena();
+		var gauge = Build.Add<PlayerHUDController>("DefaultGauge", GameObject.Find("HUD").transform, true);
+		gauge.speed.visuals = Build.Add<UnityEngine.UI.Image>(gauge);
+		gauge.speed.colors = new[] { Color.green, Color.red };
+		Host.Step();
+		Assert.False(gauge.gameObject.activeSelf);
+		Launch(cannon);
+		Assert.True(gauge.gameObject.activeSelf);
+		Assert.Equal(0, Host.ExceptionCount);
+	}
+
+	[Fact]
 	public void PickUpsScoreCoinsRecordLettersAndTheFlagTourRevealsTheLastLetterBeforePlayResumes()
 	{
 		Player player = Launch(EnterArena());
@@ -315,6 +329,13 @@ public class PlayJobTests : GameTest
 		Assert.False(wind.isPlaying);
 		Assert.True(Host.Click("ResumeButton"));
 		Assert.True(wind.isPlaying);
+		// Focus lost during the resume countdown, with both callbacks as a mobile platform sends them: the wind comes back.
+		Host.SendApplicationFocus(false);
+		Host.SendApplicationPause(true);
+		Assert.False(wind.isPlaying);
+		Host.SendApplicationPause(false);
+		Host.SendApplicationFocus(true);
+		Assert.True(wind.isPlaying);
 		// Its first full letter set was already celebrated: the results follow the landing.
 		GameProgress.SetVariable("CutsceneShownSpanishArenaFinished", true);
 		Assert.True(Host.RunUntil(() => player.IsLanded, 60));
@@ -390,6 +411,20 @@ public class PlayJobTests : GameTest
 		Assert.True(Host.Click("GestureButton"));
 		Assert.True(player.Tricks.MakingTrick);
 		Assert.Equal(0, Host.ExceptionCount);
+	}
+
+	[Fact]
+	public void AnObjectMarkedToBeDisabledOnMobileStaysOnTheDesktop()
+	{
+		Host.IsMobile = true;
+		GameObject onMobile = new GameObject("DesktopOnly");
+		onMobile.AddComponent<IfMobileDisable>();
+		Host.IsMobile = false;
+		GameObject onDesktop = new GameObject("DesktopOnly");
+		onDesktop.AddComponent<IfMobileDisable>();
+		Host.Step();
+		Assert.False(onMobile.activeSelf);
+		Assert.True(onDesktop.activeSelf);
 	}
 
 	[Fact]
