@@ -165,8 +165,10 @@ public class PlayerCollisionController : MonoBehaviour, IPlayerController
             Player.Transform.UpdateSpeed(-speedToReduce * Time.deltaTime, 0, 0);
             
             // lastCollision is the most recent Enter, Stay or Exit contact; it is reused here
-            // rather than waiting for a new collision event.
-            HandleCollision(lastCollision);
+            // rather than waiting for a new collision event. An Exit carries no contact points, so
+            // it waits for the next Enter or Stay of a contact that remains.
+            if (lastCollision.contacts.Length > 0)
+                HandleCollision(lastCollision);
         }
     }
 

@@ -482,4 +482,19 @@ public class PlayJobTests : GameTest
 		Assert.False(player.IsLanded);
 		Assert.Equal(0, Host.ExceptionCount);
 	}
+
+	// Two blocks on a layer that neither lands nor bounces: the player leaves the short one while still in the long one.
+	[Fact]
+	public void LeavingOneOfTwoContactsKeepsTheOther()
+	{
+		Player player = Launch(EnterArena());
+		Build.Go("Long").At(0, 200, 10).Box(new Vector3(4, 4, 30), false, Scenes.Pad);
+		Build.Go("Short").At(0, 200, 2).Box(new Vector3(4, 4, 6), false, Scenes.Pad);
+		player.Transform.UpdatePosition(new Vector3(0, 200, 0));
+		player.Transform.UpdateRotation(Quaternion.identity);
+		player.Transform.CurrentSpeed = 16;
+		Assert.True(Host.RunUntil(() => player.cachedTransform.position.z > 8, 1));
+		Assert.True(player.Collision.IsColliding);
+		Assert.Equal(0, Host.ExceptionCount);
+	}
 }

@@ -87,8 +87,10 @@ namespace UnityEngine
 			}
 			List<Pair> ended = contacts.FindAll(x => !x.matched);
 			contacts = now;
-			foreach (Pair x in ended) Send(x, "Exit", false);
+			foreach (Pair x in ended) if (x.trigger) Send(x, "Exit", false);
 			for (int i = 0; i < now.Count; i++) Send(now[i], fresh[i] ? "Enter" : "Stay", true);
+			// Unity does not order collision messages by stage: an exit may follow another pair's stay.
+			foreach (Pair x in ended) if (!x.trigger) Send(x, "Exit", false);
 		}
 
 		static void Send(Pair x, string stage, bool contact)
