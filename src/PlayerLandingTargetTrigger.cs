@@ -19,16 +19,19 @@ public class PlayerLandingTargetTrigger : MonoBehaviour {
 
 	public void OnTriggerEnter(Collider other) {
 		
-		// Searches parents so a child collider of the flier counts; other colliders give null,
-		// which the check skips.
-		player = other.GetComponentInParent<Player>();
+		// Searches parents so a child collider of the flier counts; other colliders give null and
+		// leave the tracked player as it is.
+		Player entered = other.GetComponentInParent<Player>();
+		if (entered)
+			player = entered;
 
 		CheckPlayerSpeed();
 	}
 
 	public void OnTriggerExit(Collider other) {
 
-		player = null;
+		if (other.GetComponentInParent<Player>() == player)
+			player = null;
 	}
 
 	protected void Update() {

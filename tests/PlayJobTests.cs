@@ -483,6 +483,24 @@ public class PlayJobTests : GameTest
 		Assert.Equal(0, Host.ExceptionCount);
 	}
 
+	// A crate falls into the zone over the landing target while the player flies in it; the slowed player is still braked.
+	[Fact]
+	public void TheLandingZoneKeepsThePlayerWhenAnotherBodyEnters()
+	{
+		Player player = Launch(EnterArena());
+		var zone = Object.FindObjectOfType<PlayerLandingTargetTrigger>();
+		player.Transform.UpdatePosition(new Vector3(0, 40, 215));
+		player.Transform.UpdateRotation(Quaternion.identity);
+		Host.Run(0.05f);
+		GameObject crate = Build.Go("Crate").At(0, 25, 245);
+		crate.Add<Rigidbody>();
+		crate.Box(Vector3.one, false, Scenes.Pad);
+		Host.Run(0.05f);
+		Assert.True(zone.enabled);
+		Assert.True(Host.RunUntil(() => !zone.enabled, 2));
+		Assert.Equal(0, Host.ExceptionCount);
+	}
+
 	// A dive leaves the accumulated speed ahead of the capped speed; a head-on wall hit still halves the speed.
 	[Fact]
 	public void AWallHitAfterADiveSlowsThePlayer()
