@@ -150,11 +150,12 @@ public class PlayerTricksController : MonoBehaviour, IPlayerController {
 
 	#region Helpers
 	protected virtual void HandleCurrentTrickFinished() {
+		PlayerTricks trick = CurrentTrick;
 		CurrentTrick = PlayerTricks.None;
 		if (TrickFinished != null) {
-			// Fires after the reset, so listeners receive None rather than the trick that just
+			// Fires after the reset, so listeners see no trick running, with the trick that just
 			// ended.
-			TrickFinished(CurrentTrick);
+			TrickFinished(trick);
 		}
 	}
 

@@ -149,6 +149,21 @@ public class PlayJobTests : GameTest
 		Assert.Equal(0, Host.ExceptionCount);
 	}
 
+	// The trick events name the trick that started and the one that ended.
+	[Fact]
+	public void TrickEventsNameTheTrick()
+	{
+		Player player = Launch(EnterArena());
+		var seen = new System.Collections.Generic.List<string>();
+		player.Tricks.TrickStarted += t => seen.Add("started " + t);
+		player.Tricks.TrickFinished += t => seen.Add("finished " + t);
+		Host.Run(0.5f);
+		Press("Jump");
+		Assert.True(Host.RunUntil(() => !player.Tricks.MakingTrick, 3));
+		Assert.Equal(new[] { "started Salto", "finished Salto" }, seen);
+		Assert.Equal(0, Host.ExceptionCount);
+	}
+
 	[Fact]
 	public void PickUpsScoreCoinsRecordLettersAndTheFlagTourRevealsTheLastLetterBeforePlayResumes()
 	{
