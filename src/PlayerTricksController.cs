@@ -125,13 +125,14 @@ public class PlayerTricksController : MonoBehaviour, IPlayerController {
 
 		// Make the actual trick
 		CurrentTrick = trick;
-		switch (trick) {
-		default: ProcessDefaultTrick(); break;
-		}
 
-		// Dispatch started trick event
+		// Dispatch started trick event, before a trick that cannot run finishes at once
 		if (TrickStarted != null) {
 			TrickStarted(CurrentTrick);
+		}
+
+		switch (trick) {
+		default: ProcessDefaultTrick(); break;
 		}
 	}
 
