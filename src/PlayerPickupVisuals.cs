@@ -77,7 +77,7 @@ public class PlayerPickupVisuals : MonoBehaviour
 			transform.position = Vector3.Lerp(transform.position, this.pickup.Player.Character.Hip.position, pickedUpPlayerFollowSpeed * deltaTime);
 			transform.localScale = Vector3.Lerp(transform.localScale, Vector3.zero, pickedUpScaleSpeed * deltaTime);			
 			
-			if  (Vector3.Distance(this.transform.position, Vector3.zero) < 0.05f || this.transform.localScale.x < 0.05f)
+			if  (Vector3.Distance(this.transform.position, this.pickup.Player.Character.Hip.position) < 0.05f || this.transform.localScale.x < 0.05f)
 			{
 				pickup.gameObject.SetActive(false);
 			}
