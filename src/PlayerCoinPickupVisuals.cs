@@ -81,7 +81,9 @@ public class PlayerCoinPickupVisuals : PlayerPickupVisuals
 	protected override void Start() 
 	{
 		base.Start();
-		SetCoinType ();
+		// Not in the editor, where a Random type would be fixed and saved with the scene.
+		if (Application.isPlaying)
+			SetCoinType ();
 	}
 	
 	[ContextMenu("SetCoin")]
