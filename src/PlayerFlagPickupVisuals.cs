@@ -104,7 +104,11 @@ public class PlayerFlagPickupVisuals : PlayerPickupVisuals
 			playerInitializer.gameObject.SetActive(false);
 
 			GameLevelManager.Instance.pausedForFlag = true;
-			overviewMgr.swayCamera.gameObject.AddComponent<AudioListener>(); //Important!
+			// A later tour turns the listener added by the first one back on.
+			AudioListener listener = overviewMgr.swayCamera.gameObject.GetComponent<AudioListener>();
+			if (listener == null)
+				listener = overviewMgr.swayCamera.gameObject.AddComponent<AudioListener>(); //Important!
+			listener.enabled = true;
 		}
 	}
 
