@@ -142,9 +142,8 @@ public class PlayerPredictionLineController : PredictionLineController, IPlayerC
         else
         {
             targetVisual.gameObject.SetActive(false);
-            // Only the position buffer is cleared, so stale percentages still feed the next
-            // average.
             positionsBuffer.Clear();
+            percentageBuffer.Clear();
         }
     }
 }
