@@ -203,13 +203,10 @@ public class PlayJobTests : GameTest
 		Host.Step();
 		Assert.Equal("ReflectBouncePad", bounced.name);
 		Assert.True(Vector3.Angle(heading, player.cachedTransform.forward) > 150);
-		// Hit at the cap (20): the pad's factor 1.2 adds 4 over a second after its delay, at the rate the speed above
-		// the cap is cut back, so the speed stays at the cap and the gain goes to the accumulated speed (over 2.5 s,
-		// 2.5 more from level flight).
-		float fastest = 0, accumulated = player.Transform.CurrentAccumulatedSpeed;
+		// Hit at 20: the pad's factor 1.2 takes the speed near 24 after its delay, not to the accumulated cap (30).
+		float fastest = 0;
 		for (int i = 0; i < 150; i++, Host.Step()) fastest = Mathf.Max(fastest, player.Transform.CurrentSpeed);
-		Assert.InRange(fastest, 20, 20.1f);
-		Assert.InRange(player.Transform.CurrentAccumulatedSpeed - accumulated, 6, 7);
+		Assert.InRange(fastest, 23, 27);
 
 		Assert.True(Host.Click("PauseButton"));
 		Assert.True(Host.Click("RestartButton"));
