@@ -125,13 +125,14 @@ public class PlayerTricksController : MonoBehaviour, IPlayerController {
 
 		// Make the actual trick
 		CurrentTrick = trick;
-		switch (trick) {
-		default: ProcessDefaultTrick(); break;
-		}
 
-		// Dispatch started trick event
+		// Dispatch started trick event, before a trick that cannot run finishes at once
 		if (TrickStarted != null) {
 			TrickStarted(CurrentTrick);
+		}
+
+		switch (trick) {
+		default: ProcessDefaultTrick(); break;
 		}
 	}
 
@@ -150,11 +151,12 @@ public class PlayerTricksController : MonoBehaviour, IPlayerController {
 
 	#region Helpers
 	protected virtual void HandleCurrentTrickFinished() {
+		PlayerTricks trick = CurrentTrick;
 		CurrentTrick = PlayerTricks.None;
 		if (TrickFinished != null) {
-			// Fires after the reset, so listeners receive None rather than the trick that just
+			// Fires after the reset, so listeners see no trick running, with the trick that just
 			// ended.
-			TrickFinished(CurrentTrick);
+			TrickFinished(trick);
 		}
 	}
 

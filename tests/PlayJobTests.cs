@@ -149,6 +149,21 @@ public class PlayJobTests : GameTest
 		Assert.Equal(0, Host.ExceptionCount);
 	}
 
+	// The trick events name the trick that started and the one that ended.
+	[Fact]
+	public void TrickEventsNameTheTrick()
+	{
+		Player player = Launch(EnterArena());
+		var seen = new System.Collections.Generic.List<string>();
+		player.Tricks.TrickStarted += t => seen.Add("started " + t);
+		player.Tricks.TrickFinished += t => seen.Add("finished " + t);
+		Host.Run(0.5f);
+		Press("Jump");
+		Assert.True(Host.RunUntil(() => !player.Tricks.MakingTrick, 3));
+		Assert.Equal(new[] { "started Salto", "finished Salto" }, seen);
+		Assert.Equal(0, Host.ExceptionCount);
+	}
+
 	[Fact]
 	public void ASpeedGaugeLeftAtItsDefaultSettingsFindsThePlayerAndShowsOnlyInFlight()
 	{
@@ -515,6 +530,59 @@ public class PlayJobTests : GameTest
 		Assert.Equal(kept, player.Transform.CurrentSpeed / speed, 0.1);
 		Assert.True(player.cachedTransform.forward.z < 0);
 		Assert.False(player.IsLanded);
+		Assert.Equal(0, Host.ExceptionCount);
+	}
+
+	// A crate falls into the zone over the landing target while the player flies in it; the slowed player is still braked.
+	[Fact]
+	public void TheLandingZoneKeepsThePlayerWhenAnotherBodyEnters()
+	{
+		Player player = Launch(EnterArena());
+		var zone = Object.FindObjectOfType<PlayerLandingTargetTrigger>();
+		player.Transform.UpdatePosition(new Vector3(0, 40, 215));
+		player.Transform.UpdateRotation(Quaternion.identity);
+		Host.Run(0.05f);
+		GameObject crate = Build.Go("Crate").At(0, 25, 245);
+		crate.Add<Rigidbody>();
+		crate.Box(Vector3.one, false, Scenes.Pad);
+		Host.Run(0.05f);
+		Assert.True(zone.enabled);
+		Assert.True(Host.RunUntil(() => !zone.enabled, 2));
+		Assert.Equal(0, Host.ExceptionCount);
+	}
+
+	// A dive leaves the accumulated speed ahead of the capped speed; a head-on wall hit still halves the speed.
+	[Fact]
+	public void AWallHitAfterADiveSlowsThePlayer()
+	{
+		Player player = Launch(EnterArena());
+		player.Transform.UpdatePosition(new Vector3(0, 250, 0));
+		Host.SetAxis("Vertical", 1);
+		Assert.True(Host.RunUntil(() => player.Transform.CurrentAccumulatedSpeed > player.Transform.CurrentSpeed + 3, 3));
+		Host.SetAxis("Vertical", 0);
+		bool hit = false;
+		player.Collision.PreWallbounce += c => hit = true;
+		player.Transform.UpdatePosition(new Vector3(-70, 20, 57));
+		player.Transform.UpdateRotation(Quaternion.identity);
+		float speed = 0;
+		Assert.True(Host.RunUntil(() => { if (!hit) speed = player.Transform.CurrentSpeed; return hit; }, 1));
+		Host.Run(0.6f);
+		Assert.Equal(0.5f, player.Transform.CurrentSpeed / speed, 0.1);
+		Assert.Equal(0, Host.ExceptionCount);
+	}
+
+	// Two blocks on a layer that neither lands nor bounces: the player leaves the short one while still in the long one.
+	[Fact]
+	public void LeavingOneOfTwoContactsKeepsTheOther()
+	{
+		Player player = Launch(EnterArena());
+		Build.Go("Long").At(0, 200, 10).Box(new Vector3(4, 4, 30), false, Scenes.Pad);
+		Build.Go("Short").At(0, 200, 2).Box(new Vector3(4, 4, 6), false, Scenes.Pad);
+		player.Transform.UpdatePosition(new Vector3(0, 200, 0));
+		player.Transform.UpdateRotation(Quaternion.identity);
+		player.Transform.CurrentSpeed = 16;
+		Assert.True(Host.RunUntil(() => player.cachedTransform.position.z > 8, 1));
+		Assert.True(player.Collision.IsColliding);
 		Assert.Equal(0, Host.ExceptionCount);
 	}
 }
