@@ -661,11 +661,10 @@ public class PlayerTransformController : MonoBehaviour, IPlayerController {
 			// Reuses the last frame time so each step follows the frame, and the last step is cut
 			// so the total time stays exact.
 			float deltaTime = Mathf.Min(this.deltaTime, time);
-			// When accumulated speed is ahead, this frame's share is added to it, clamped to the cap,
-			// as well as to the speed.
+			// When accumulated speed is ahead, this frame's share is added to it, clamped to the cap.
 			if (currentAccumulatedSpeed > CurrentSpeed) {
 				currentAccumulatedSpeed = Mathf.Clamp(currentAccumulatedSpeed + delta * deltaTime, 0.0f, AccumulatedSpeedCap);
-				CurrentSpeed += delta * deltaTime;
+				CurrentSpeed = currentAccumulatedSpeed;
 			} else {
 				CurrentSpeed += delta * deltaTime;
 			}

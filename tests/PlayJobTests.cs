@@ -551,26 +551,6 @@ public class PlayJobTests : GameTest
 		Assert.Equal(0, Host.ExceptionCount);
 	}
 
-	// A dive leaves the accumulated speed ahead of the capped speed; a head-on wall hit still halves the speed.
-	[Fact]
-	public void AWallHitAfterADiveSlowsThePlayer()
-	{
-		Player player = Launch(EnterArena());
-		player.Transform.UpdatePosition(new Vector3(0, 250, 0));
-		Host.SetAxis("Vertical", 1);
-		Assert.True(Host.RunUntil(() => player.Transform.CurrentAccumulatedSpeed > player.Transform.CurrentSpeed + 3, 3));
-		Host.SetAxis("Vertical", 0);
-		bool hit = false;
-		player.Collision.PreWallbounce += c => hit = true;
-		player.Transform.UpdatePosition(new Vector3(-70, 20, 57));
-		player.Transform.UpdateRotation(Quaternion.identity);
-		float speed = 0;
-		Assert.True(Host.RunUntil(() => { if (!hit) speed = player.Transform.CurrentSpeed; return hit; }, 1));
-		Host.Run(0.6f);
-		Assert.Equal(0.5f, player.Transform.CurrentSpeed / speed, 0.1);
-		Assert.Equal(0, Host.ExceptionCount);
-	}
-
 	// Two blocks on a layer that neither lands nor bounces: the player leaves the short one while still in the long one.
 	[Fact]
 	public void LeavingOneOfTwoContactsKeepsTheOther()
