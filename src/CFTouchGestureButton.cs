@@ -12,12 +12,12 @@ public class CFTouchGestureButton : TouchGestureButton {
 	protected void Start () {
 
 		Vector3 pos = startPosition.position;
-		Vector3 pos2 = startPositionMirrored.position;
+		Vector3 mirroredPos = startPositionMirrored.position;
 
 		// When controls are mirrored, the button starts at the mirrored anchor instead of the
 		// normal one. Both anchors must be assigned.
 		if (GameProgress.GetGlobalVariable<bool>("mirrorControls", false)) {
-			pos = pos2;
+			pos = mirroredPos;
 		}
 
 		transform.position = pos;

@@ -19,10 +19,10 @@ public class CFTouchJoystickDynamicPad : TouchJoystickDynamicPad {
 		disappearAllowed = false;
 
 		Vector3 pos = startPosition.position;
-		Vector3 pos2 = startPositionMirrored.position;
+		Vector3 mirroredPos = startPositionMirrored.position;
 
 		if (GameProgress.GetGlobalVariable<bool>("mirrorControls", false)) {
-			pos = pos2;
+			pos = mirroredPos;
 		}
 
 		joystick.transform.position = pos;

@@ -44,17 +44,17 @@ public class CannonCameraController : MonoBehaviour, ICannonController
     {
         if (cannonLookType == CannonLookType.basedOnTransform)
         {
-            Vector3 position = cannonRotation.eulerAngles;
+            Vector3 rotation = cannonRotation.eulerAngles;
             // Skips writing when the rotation is unchanged, so the camera keeps its pose while the
             // barrel is idle.
-            if ((position - startRotation).magnitude != 0)
+            if ((rotation - startRotation).magnitude != 0)
             {
                 // A factor of 0.5 turns the camera half as far as the barrel, e.g. 40 degrees of
                 // barrel gives 20.
-                position.y = Mathf.LerpAngle(startRotation.y, position.y, horizontalRotationFactor);
-                position.x = Mathf.LerpAngle(startRotation.x, position.x, verticalRotationFactor);
+                rotation.y = Mathf.LerpAngle(startRotation.y, rotation.y, horizontalRotationFactor);
+                rotation.x = Mathf.LerpAngle(startRotation.x, rotation.x, verticalRotationFactor);
 
-                transform.eulerAngles = position;
+                transform.eulerAngles = rotation;
             }
         }
 

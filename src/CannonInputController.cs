@@ -14,10 +14,10 @@ public class CannonInputController : InputController, ICannonController
 
     public void CannonStart()
     {
-        GameLevelManager.Instance.GamePaused += Instance_GamePaused;
+        GameLevelManager.Instance.GamePaused += HandleGamePaused;
     }
 
-    void Instance_GamePaused(bool obj)
+    void HandleGamePaused(bool paused)
     {
         jumpButtonDown = false;
         gameWasPaused = true;

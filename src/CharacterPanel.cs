@@ -52,8 +52,8 @@ public class CharacterPanel : SelectableLockablePanel
         // Original shared materials are cached per renderer so the locked look can be swapped in
         // and reverted without losing them.
         characterRendererOriginalMaterials = new Dictionary<Renderer, Material[]>();
-        var characterRenders = charInGUI.PlayerRoot.GetComponentsInChildren<Renderer>(includeInactive: true);
-        foreach(var renderer in characterRenders)
+        var characterRenderers = charInGUI.PlayerRoot.GetComponentsInChildren<Renderer>(includeInactive: true);
+        foreach(var renderer in characterRenderers)
         {
             characterRendererOriginalMaterials.Add(renderer, renderer.sharedMaterials);
         }
@@ -67,7 +67,7 @@ public class CharacterPanel : SelectableLockablePanel
         var statTypes = Enum.GetValues(typeof(PlayerSettings.CharacterStats));
         foreach(PlayerSettings.CharacterStats statType in statTypes)
         {
-            var charStats = Instantiate(charStatsPrefab) as CharacterStats;
+            var charStats = Instantiate(charStatsPrefab);
             charStats.transform.SetParent(charStatsContainer);
             charStats.transform.localPosition = Vector3.zero;
             charStats.transform.localEulerAngles = Vector3.zero;

@@ -69,9 +69,9 @@ public class CountdownHUDController : MonoBehaviour
     }
 
     /// <summary>
-    /// The method name in alpha chooses which _NAlpha callback fades this number.
+    /// The method name in alphaCallback chooses which _NAlpha callback fades this number.
     /// </summary>
-    private IEnumerator NumberAnimation(string alpha, GameObject numberGameobject)
+    private IEnumerator NumberAnimation(string alphaCallback, GameObject numberGameobject)
     {
         numberGameobject.SetActive(true);
         numberGameobject.transform.localScale = Vector3.zero;
@@ -85,7 +85,7 @@ public class CountdownHUDController : MonoBehaviour
             yield return null;
         }
 
-        iTween.ValueTo(gameObject, iTween.Hash("from", 1f, "to", 0f, "time", 0.25f, "easetype", iTween.EaseType.easeOutQuad, "onupdate", alpha, "ignoretimescale", true));
+        iTween.ValueTo(gameObject, iTween.Hash("from", 1f, "to", 0f, "time", 0.25f, "easetype", iTween.EaseType.easeOutQuad, "onupdate", alphaCallback, "ignoretimescale", true));
     }
 
     private void _0Alpha(float a)

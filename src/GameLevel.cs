@@ -77,8 +77,8 @@ public class GameLevel
 		set
 		{
 			// Records only ever rise: storing 40 over a saved 55 keeps 55.
-			int oldValue = Mathf.Max(value, this.BestScore);
-			GameProgress.SetVariable<int>(Level.ToString() + "BestScore", oldValue, SaveDepth.Slot);
+			int bestValue = Mathf.Max(value, this.BestScore);
+			GameProgress.SetVariable<int>(Level.ToString() + "BestScore", bestValue, SaveDepth.Slot);
 		}
 	}
 
@@ -91,8 +91,8 @@ public class GameLevel
 		set
 		{
 			// BestTime also keeps the larger value, so a longer time replaces a shorter one.
-			int oldValue = Mathf.Max(value, this.BestTime);
-			GameProgress.SetVariable<int>(Level.ToString() + "BestTime", oldValue, SaveDepth.Slot);
+			int bestValue = Mathf.Max(value, this.BestTime);
+			GameProgress.SetVariable<int>(Level.ToString() + "BestTime", bestValue, SaveDepth.Slot);
 		}
 	}
 
@@ -104,8 +104,8 @@ public class GameLevel
 		}
 		set
 		{
-			int oldValue = Mathf.Max(value, this.BestAltitude);
-			GameProgress.SetVariable<int>(Level.ToString() + "BestAltitude", oldValue, SaveDepth.Slot);
+			int bestValue = Mathf.Max(value, this.BestAltitude);
+			GameProgress.SetVariable<int>(Level.ToString() + "BestAltitude", bestValue, SaveDepth.Slot);
 		}
 	}
 
@@ -118,8 +118,8 @@ public class GameLevel
 		set
 		{
 			// BestRank keeps the larger number as well.
-			int oldValue = Mathf.Max(value, this.BestRank);
-			GameProgress.SetVariable<int>(Level.ToString() + "BestRank", oldValue, SaveDepth.Slot);
+			int bestValue = Mathf.Max(value, this.BestRank);
+			GameProgress.SetVariable<int>(Level.ToString() + "BestRank", bestValue, SaveDepth.Slot);
 		}
 	}
 }

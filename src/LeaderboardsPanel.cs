@@ -94,10 +94,10 @@ public class LeaderboardsPanel : IPanel
         SetLeaderboard(currentLevel, Mathf.Max(0, currentRankIndex - entries.Length));
     }
 
-    public void SetLeaderboard(CF_GameArenas levels, int startIndex)
+    public void SetLeaderboard(CF_GameArenas level, int startIndex)
     {
         // Ignores requests for the current level while loading or for the page already shown.
-        if ((currentLevel == levels && loadingContainer.gameObject.activeSelf) || (currentLevel == levels && (currentRankIndex == startIndex)))
+        if ((currentLevel == level && loadingContainer.gameObject.activeSelf) || (currentLevel == level && (currentRankIndex == startIndex)))
         {
             return;
         }
@@ -106,14 +106,14 @@ public class LeaderboardsPanel : IPanel
         loadingContainer.gameObject.SetActive(true);
         errorContainer.gameObject.SetActive(false);
 
-        currentLevel = levels;
+        currentLevel = level;
         currentRankIndex = startIndex;
 
         for(var index = 0; index < levelButtons.Length; index++)
         {
             // Level buttons are indexed by arena enum value, so their order must match
             // CF_GameArenas.
-            var isSelected = (int)levels == index;
+            var isSelected = (int)level == index;
             levelButtons[index].GetComponent<SelectableTransitionStates>().UpdateState(isSelected ? (int)SelectableTransitionStates.States.Selected : (int)SelectableTransitionStates.States.Normal);
         }
 
@@ -129,13 +129,13 @@ public class LeaderboardsPanel : IPanel
         // overwrite another level's page.
         GameProgress.HighscoreLevelGet(currentRankIndex, entries.Length, (start, scores) =>
         {
-            if(currentLevel == levels)
+            if(currentLevel == level)
             {
                 UpdateHighscoreEntries(start, scores);
             }
         }, (code, error) =>
         {
-            if (currentLevel == levels)
+            if (currentLevel == level)
             {
                 UpdateHighscoresError(code, error);
             }

@@ -149,7 +149,7 @@ public class LetterCollectablesHUD : MonoBehaviour
         Color endColor = new Color(0, 0, 0, 0);
         
         // Picks the spin direction at random, either clockwise or counter-clockwise.
-        float roundOverlap = UnityEngine.Random.Range(0f, 1f) > 0.5f ? 1f : -1f;
+        float rotDirection = UnityEngine.Random.Range(0f, 1f) > 0.5f ? 1f : -1f;
         float rotSpeed = UnityEngine.Random.Range(70f, 110f);
         while (Time.realtimeSinceStartup - startTime <= 1f)
         {
@@ -161,7 +161,7 @@ public class LetterCollectablesHUD : MonoBehaviour
 
             // Rotation uses scaled deltaTime while the move tween ignores time scale, so the spin
             // stops when the game is paused.
-            t.transform.Rotate(Vector3.forward, rotSpeed * roundOverlap * Time.deltaTime);
+            t.transform.Rotate(Vector3.forward, rotSpeed * rotDirection * Time.deltaTime);
             yield return null;
         }
 

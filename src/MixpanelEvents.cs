@@ -21,17 +21,17 @@ public class MixpanelEvents : MonoBehaviour
         {
             Debug.LogError("TODO: Replace test token with cannonflight token!");
             Mixpanel.InitializeMixpanel("YOUR_MIXPANEL_TOKEN");
-            JSONClass op = new JSONClass();
+            JSONClass setOnceProperties = new JSONClass();
             // This is a UTC timestamp without a zone suffix, in the form yyyy-MM-ddTHH:mm:ss.
-            op["$created"] = DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ss");
-            op["Unique ID"] = PlayerPrefs.GetString("UniqueID", "UnityError");
-            op["Platform"] = LoadConfigDynamic.platform;
-            op["OS"] = Application.platform.ToString();
-            op["Build"] = Application.version;
-            KeyValuePair<string, JSONClass> operation = new KeyValuePair<string, JSONClass>("$set_once", op);
-            Mixpanel.SendUserEvent(operation);
+            setOnceProperties["$created"] = DateTime.UtcNow.ToString("yyyy-MM-ddTHH:mm:ss");
+            setOnceProperties["Unique ID"] = PlayerPrefs.GetString("UniqueID", "UnityError");
+            setOnceProperties["Platform"] = LoadConfigDynamic.platform;
+            setOnceProperties["OS"] = Application.platform.ToString();
+            setOnceProperties["Build"] = Application.version;
+            KeyValuePair<string, JSONClass> setOnceOperation = new KeyValuePair<string, JSONClass>("$set_once", setOnceProperties);
+            Mixpanel.SendUserEvent(setOnceOperation);
 
-            JSONClass op2 = new JSONClass();
+            JSONClass setProperties = new JSONClass();
             string playerName = string.Empty;
             string playerEmail = string.Empty;
 
@@ -41,13 +41,13 @@ public class MixpanelEvents : MonoBehaviour
                 playerEmail = UserProfile.Current.Email;
             }
 
-            op2["$name"] = playerName;
-            op2["$email"] = playerEmail;
+            setProperties["$name"] = playerName;
+            setProperties["$email"] = playerEmail;
 
-            op2["Source"] = "Unknown";
-            op2["Resolution selected"] = Screen.width + "x" + Screen.height;
-            KeyValuePair<string, JSONClass> operation2 = new KeyValuePair<string, JSONClass>("$set", op2);
-            Mixpanel.SendUserEvent(operation2);
+            setProperties["Source"] = "Unknown";
+            setProperties["Resolution selected"] = Screen.width + "x" + Screen.height;
+            KeyValuePair<string, JSONClass> setOperation = new KeyValuePair<string, JSONClass>("$set", setProperties);
+            Mixpanel.SendUserEvent(setOperation);
             gamePlaying = true;
         }
     }

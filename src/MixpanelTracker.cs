@@ -32,7 +32,7 @@ public class MixpanelTracker : MonoBehaviour
         Application.Quit();
     }
 
-    void OnApplicationFocus(bool pauseStatus)
+    void OnApplicationFocus(bool focus)
     {
     }
 }

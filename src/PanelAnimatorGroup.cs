@@ -119,21 +119,21 @@ public class PanelAnimatorGroup : IPanelAnimator {
 
 		// Counts children still running. It goes up before each Animate call, so a child that
 		// finishes synchronously brings it back to zero, not below.
-		int animators = 0;
+		int runningAnimators = 0;
 		PanelAnimatorDelegate onAnimatorFinished = delegate(IPanelAnimator a, IPanel p) {
 
-			animators--;
+			runningAnimators--;
 
-			if (Application.isEditor) gameObject.name = gameObjectName + " [Animating " + animators + "]";
+			if (Application.isEditor) gameObject.name = gameObjectName + " [Animating " + runningAnimators + "]";
 		};
 		
-		foreach (IPanelAnimator anim in this.animators) {
+		foreach (IPanelAnimator anim in animators) {
 
 			if (anim == null || !anim.enabled) continue;
 
-			animators++;
+			runningAnimators++;
 			
-			if (Application.isEditor) gameObject.name = gameObjectName + " [Animating " + animators + "]";
+			if (Application.isEditor) gameObject.name = gameObjectName + " [Animating " + runningAnimators + "]";
 
 			bool claimed = anim.Animate(panel, onAnimatorFinished);
 
@@ -143,7 +143,7 @@ public class PanelAnimatorGroup : IPanelAnimator {
 
 
 		// Waits one frame at a time until every started child has reported back.
-		while (animators > 0)
+		while (runningAnimators > 0)
 			yield return null;
 
 

@@ -152,27 +152,27 @@ public class PlayerBouncePad : MonoBehaviour
 		}
 		else if(bounceDirection == DirectionType.ReflectDirection || bounceDirection == DirectionType.SphereDirection)
 		{
-			PlayerBouncePadSettings.DynamicDirection settings = null;
+			PlayerBouncePadSettings.DynamicDirection directionSettings = null;
 			if (bounceDirection == DirectionType.ReflectDirection)
 			{
-				settings = Settings.reflectDirection;
+				directionSettings = Settings.reflectDirection;
 			}
 			else
 			{
-				settings = Settings.sphereDirection;
+				directionSettings = Settings.sphereDirection;
 			}
 
 			Vector3 reflectionDirection = forward;
 			
 			// Delta from scaling current speed: 50 at factor 1.5 with bounce factor 1 gives +25.
-			speed = ((player.Transform.CurrentSpeed * settings.speedMultiplierFactor) - player.Transform.CurrentSpeed) * player.Settings.BounceSpeedMultiplierFactor;
+			speed = ((player.Transform.CurrentSpeed * directionSettings.speedMultiplierFactor) - player.Transform.CurrentSpeed) * player.Settings.BounceSpeedMultiplierFactor;
 
 			// check whether our new speed is within min and max speedcap, otherwise reset the variable to 0
 			float newSpeed = player.Transform.CurrentSpeed + speed;
 			// Too slow lifts the result to the minimum; too fast drops the extra speed altogether.
-			if (newSpeed < player.Transform.SpeedCap * settings.minimumSpeedCapFactor) { // too slow, 
-				speed = speed + (player.Transform.SpeedCap * settings.minimumSpeedCapFactor - newSpeed);
-			} else if (newSpeed > player.Transform.speedCap * settings.maximumSpeedCapFactor) { // too fast
+			if (newSpeed < player.Transform.SpeedCap * directionSettings.minimumSpeedCapFactor) { // too slow, 
+				speed = speed + (player.Transform.SpeedCap * directionSettings.minimumSpeedCapFactor - newSpeed);
+			} else if (newSpeed > player.Transform.speedCap * directionSettings.maximumSpeedCapFactor) { // too fast
 				speed = 0;
 			}
 			
@@ -187,14 +187,14 @@ public class PlayerBouncePad : MonoBehaviour
 				float dotWithCollisionNormal = Vector3.Dot(reflectionDirection, collision.contacts[0].normal);
 				// Player already moving along the pad, or a surface normal far enough from the pad
 				// forward, uses the contact normal instead.
-				if (dotWithPlayerForward > 0 || (Mathf.Abs(1 - (dotWithCollisionNormal * -1)) >= (settings as PlayerBouncePadSettings.ReflectDirection).useCollisionNormalDotThreshold))
+				if (dotWithPlayerForward > 0 || (Mathf.Abs(1 - (dotWithCollisionNormal * -1)) >= (directionSettings as PlayerBouncePadSettings.ReflectDirection).useCollisionNormalDotThreshold))
 				{
 					//Not so close to the ground, let the collidernormal do the job
 					reflectionDirection = collision.contacts[0].normal * -1;
 				}
 			}
 
-			player.Transform.UpdateRotationWithReflect(reflectionDirection, settings.reflectionDirectionDecay);
+			player.Transform.UpdateRotationWithReflect(reflectionDirection, directionSettings.reflectionDirectionDecay);
 		}
 
 		// Every bounce type ends here, with the delta eased in over the shared update time.

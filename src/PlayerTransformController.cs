@@ -306,17 +306,15 @@ public class PlayerTransformController : MonoBehaviour, IPlayerController {
 
 	// Process rotation around the Y axis
 	protected virtual void ProcessHorizontalRotation() {
-		// The value is named deltaZ but it is a yaw angle around world up, in degrees per second
-		// times the frame time.
-		float deltaZ = Player.Input.Horizontal * (horizontalInputSpeed * Player.Settings.horizontalInputSpeedFactor) * deltaTime;
+		float deltaYaw = Player.Input.Horizontal * (horizontalInputSpeed * Player.Settings.horizontalInputSpeedFactor) * deltaTime;
 
 		// Rotate the main transform
-		cachedTransform.Rotate(Vector3.up, deltaZ, Space.World);
+		cachedTransform.Rotate(Vector3.up, deltaYaw, Space.World);
 		// But also, rotate the helpers
-		helpers.horizontal.Rotate(Vector3.up, deltaZ, Space.World);
-		helpers.vertical.Rotate(Vector3.up, deltaZ, Space.World);
-		helpers.maxUpwards.Rotate(Vector3.up, deltaZ, Space.World);
-		helpers.maxDownwards.Rotate(Vector3.up, deltaZ, Space.World);
+		helpers.horizontal.Rotate(Vector3.up, deltaYaw, Space.World);
+		helpers.vertical.Rotate(Vector3.up, deltaYaw, Space.World);
+		helpers.maxUpwards.Rotate(Vector3.up, deltaYaw, Space.World);
+		helpers.maxDownwards.Rotate(Vector3.up, deltaYaw, Space.World);
 	}
 
 	// Process rotation around the X axis
@@ -535,8 +533,6 @@ public class PlayerTransformController : MonoBehaviour, IPlayerController {
 		// Calculate movement
 		Vector3 startPosition = cachedTransform.position;
 		Vector3 position = startPosition;
-		// This value is computed but never read below.
-		float distanceToTerrain = Mathf.Clamp01(Vector3.Dot(Vector3.down, cachedTransform.forward));
 		float speed = currentSpeed;
 
 		// Update this worlds position and calculate the final position

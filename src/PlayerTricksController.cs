@@ -79,10 +79,10 @@ public class PlayerTricksController : MonoBehaviour, IPlayerController {
 
 	    // Stops any sequence still running under a trick name so that no finish callback fires
 	    // after destruction.
-	    foreach (string name in System.Enum.GetNames(typeof(PlayerTricks)))
+	    foreach (string trickName in System.Enum.GetNames(typeof(PlayerTricks)))
 	    {
-            if (Sequences.IsSequenceActive(name.ToString()))
-                Sequences.StopSequence(name.ToString());
+            if (Sequences.IsSequenceActive(trickName))
+                Sequences.StopSequence(trickName);
         }
     }
 

@@ -8,7 +8,7 @@ public class ReplaceHouses : MonoBehaviour
 	/// Run from the component's context menu in the editor.
 	/// </summary>
 	[ContextMenu("ReplaceHouses")]
-	public void SetHeight()
+	public void Replace()
 	{
 		// The children are listed first, as each is removed while the copies go under the same parent.
 		Transform[] children = new Transform[transform.childCount];

@@ -34,13 +34,13 @@ public class ScatterHouses : MonoBehaviour
 	[ContextMenu("Clear")]
 	public void Clear()
 	{
-		Transform[] componentsInChildren = base.GetComponentsInChildren<Transform>();
-		foreach (Transform transform in componentsInChildren)
+		Transform[] children = GetComponentsInChildren<Transform>();
+		foreach (Transform child in children)
 		{
 			// A child destroyed with its parent above is skipped.
-			if (transform != null && !(transform == base.transform))
+			if (child != null && child != transform)
 			{
-				UnityEngine.Object.DestroyImmediate(transform.gameObject);
+				UnityEngine.Object.DestroyImmediate(child.gameObject);
 			}
 		}
 	}

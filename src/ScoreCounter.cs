@@ -6,12 +6,12 @@ public class ScoreCounter : MonoBehaviour {
 	void CountScore(){
 		int score = 0;
 
-		// Counts only players whose own object is active; an inactive parent does not exclude a
+		// Counts only pickups whose own object is active; an inactive parent does not exclude a
 		// pickup.
-		PlayerPickup[] players = FindObjectsOfType<PlayerPickup>();
-		foreach (PlayerPickup player in players){
-			if (player.gameObject.activeSelf){
-				score += player.score;
+		PlayerPickup[] pickups = FindObjectsOfType<PlayerPickup>();
+		foreach (PlayerPickup pickup in pickups){
+			if (pickup.gameObject.activeSelf){
+				score += pickup.score;
 			}
 		}
 

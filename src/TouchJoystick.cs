@@ -97,21 +97,19 @@ public class TouchJoystick : MonoBehaviour, IPointerDownHandler, IDragHandler, I
 		Vector3 delta = Vector3.zero;
 		
 		if (this.UseHorizontal) {
-			float x = (position.x - this.centerPosition.x);
-			delta.x = x;
+			delta.x = position.x - this.centerPosition.x;
 		}
 		
 		if (this.UseVertical) {
-			float y = (position.y - this.centerPosition.y);
-			delta.y = y;
+			delta.y = position.y - this.centerPosition.y;
 		}
 
 		// Clamps the offset to a circle of radius movementRange. For example, an offset of (60,80)
 		// with range 50 becomes (30,40).
 		Vector3 newPos = this.centerPosition + delta;
-		Vector3 clampedPos = (newPos - this.centerPosition).normalized;
+		Vector3 direction = (newPos - this.centerPosition).normalized;
 		float mag = Mathf.Min(delta.magnitude, this.movementRange);
-		newPos = this.centerPosition + (clampedPos * mag);
+		newPos = this.centerPosition + (direction * mag);
 			
 		transform.localPosition = newPos;
 		

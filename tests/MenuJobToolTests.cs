@@ -154,8 +154,8 @@ public partial class MenuJobTests
 			Transform[] old = Children(replace, new Vector3(1, 0, 0), new Vector3(2, 0, 3));
 			old[1].rotation = Quaternion.Euler(0, 90, 0);
 			old[1].localScale = new Vector3(2, 3, 4);
-			on["ReplaceHouses.SetHeight"] = replace;
-			check["ReplaceHouses.SetHeight"] = () =>
+			on["ReplaceHouses.Replace"] = replace;
+			check["ReplaceHouses.Replace"] = () =>
 			{
 				Assert.True(old[0] == null && old[1] == null);
 				Assert.Equal(2, replace.transform.childCount);

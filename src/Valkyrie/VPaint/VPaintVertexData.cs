@@ -41,16 +41,16 @@ namespace Valkyrie.VPaint
 		/// </summary>
 		public VPaintVertexData Clone()
 		{
-			VPaintVertexData vpaintVertexData = new VPaintVertexData();
-			vpaintVertexData.colorer = this.colorer;
-			vpaintVertexData.colors = new Color[this.colors.Length];
-			vpaintVertexData.transparency = new float[this.colors.Length];
+			VPaintVertexData clone = new VPaintVertexData();
+			clone.colorer = this.colorer;
+			clone.colors = new Color[this.colors.Length];
+			clone.transparency = new float[this.colors.Length];
 			for (int i = 0; i < this.colors.Length; i++)
 			{
-				vpaintVertexData.colors[i] = this.colors[i];
-				vpaintVertexData.transparency[i] = this.transparency[i];
+				clone.colors[i] = this.colors[i];
+				clone.transparency[i] = this.transparency[i];
 			}
-			return vpaintVertexData;
+			return clone;
 		}
 
 		public Color[] colors;
