@@ -22,7 +22,7 @@ public class CannonAnimationController : MonoBehaviour, ICannonController
     public void CannonAwake()
     {
         animator = GetComponentInChildren<Animator>();
-        cannonFireParticles.gameObject.SetActive(false);
+        cannonFireParticles.SetActive(false);
     }
 
     public void CannonStart()
@@ -38,7 +38,7 @@ public class CannonAnimationController : MonoBehaviour, ICannonController
 
     IEnumerator RunCannonFireAnimation(Action finishedCallback)
     {
-        activeCannonFireParticles = Instantiate(cannonFireParticles) as GameObject;
+        activeCannonFireParticles = Instantiate(cannonFireParticles);
         activeCannonFireParticles.transform.SetParent(cannonFireParticlesPosition, false);
         activeCannonFireParticles.transform.localPosition = Vector3.zero;
         activeCannonFireParticles.transform.localEulerAngles = Vector3.zero;

@@ -48,7 +48,7 @@ public class CharacterInGUI : MonoBehaviour
 
         // Local transform is reset after parenting so the rig sits exactly at the container
         // origin, whatever the prefab's own offsets.
-        PlayerRoot = Instantiate(playerRigPrefab) as GameObject;
+        PlayerRoot = Instantiate(playerRigPrefab);
         PlayerRoot.transform.SetParent(container, false);
         PlayerRoot.transform.localPosition = Vector3.zero;
         PlayerRoot.transform.localEulerAngles = Vector3.zero;

@@ -17,7 +17,7 @@ public class CharacterStats : MonoBehaviour {
     public virtual void Initialize(PlayerSettings.CharacterStats statsType, float statsValue)
     {
         // Localization key is the stat name followed by " Stats Header".
-        nameText.text = ScriptLocalization.Get("" + statsType.ToString() + " Stats Header");
+        nameText.text = ScriptLocalization.Get(statsType.ToString() + " Stats Header");
 
         // Stat values are fractions of 1 split into equal steps; with 5 toggles and value 0.6, the
         // first 3 are on.

@@ -7,14 +7,14 @@ using UnityEngine;
 /// </summary>
 public class Clips : ScriptableObject
 {
-	public Clips.SoundEffect[] sfx;
+	public SoundEffect[] sfx;
 
-	public Clips.Music[] music;
+	public Music[] music;
 
 	[Serializable]
 	public class SoundEffect
 	{
-		public Clips.SFX name;
+		public SFX name;
 
 		public AudioClip clip;
 	}
@@ -22,7 +22,7 @@ public class Clips : ScriptableObject
 	[Serializable]
 	public class Music
 	{
-		public Clips.Background name;
+		public Background name;
 
 		public AudioClip clip;
 	}

@@ -31,6 +31,5 @@ public class CutsceneAnimator : MonoBehaviour
 		{
 			finished();
 		}
-		yield break;
 	}
 }

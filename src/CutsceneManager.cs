@@ -58,7 +58,6 @@ public class CutsceneManager : MonoBehaviour
 		{
 			SceneLoader.LoadScene(CutsceneManager.previousUnitySceneName);
 		}
-		yield break;
 	}
 
 	private bool GetPreviousGameScene(out CF_GameArenas arena)
@@ -66,7 +65,7 @@ public class CutsceneManager : MonoBehaviour
 		if (this.IsPreviousSceneGameScene())
 		{
 			// This parse is case-sensitive, which matches the exact-name check above.
-			arena = (CF_GameArenas)((int)Enum.Parse(typeof(CF_GameArenas), CutsceneManager.previousUnitySceneName));
+			arena = (CF_GameArenas)Enum.Parse(typeof(CF_GameArenas), CutsceneManager.previousUnitySceneName);
 			return true;
 		}
 		// This is only a fallback value, so callers should check the return value.

@@ -156,22 +156,11 @@ public class GameUpAPIHandler : MonoBehaviour
 				name = name.Substring(0, 32);
             }
 
-			var newName = name;
-
-			Action a = null;
-			a = delegate()
+			sessionClient.UpdateGamer(name, delegate()
 			{
-				sessionClient.UpdateGamer(newName, delegate()
-				{
-					if(Debug.isDebugBuild)
-						Debug.Log("[GameUpAPIHandler] User NickName updated");
-				}, delegate(int code, string reason)
-				{
-					GameUp_HandleError(code, reason);
-				});
-			};
-
-			a();
+				if(Debug.isDebugBuild)
+					Debug.Log("[GameUpAPIHandler] User NickName updated");
+			}, GameUp_HandleError);
         }
 	}
 	

@@ -67,7 +67,7 @@ public class IPanel : UIBehaviour {
 
 		if (!caseSensitive) name = name.ToLower();
 
-		List<IPanel> list = new List<IPanel>();
+		List<IPanel> list;
 		// Only panels whose exact type is T are searched.
 		if (panels.TryGetValue(typeof(T), out list) && list.Count > 0)
 			return Find(list, name, caseSensitive) as T;
@@ -76,7 +76,7 @@ public class IPanel : UIBehaviour {
 	}
 	public static List<IPanel> FindAll (System.Type type) {
 
-		List<IPanel> list = new List<IPanel>();
+		List<IPanel> list;
 		// Returns the registry's own list, so a caller that changes it changes the registry.
 		if (panels.TryGetValue(type, out list))
 			return list;

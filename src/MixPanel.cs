@@ -213,7 +213,5 @@ public class Mixpanel : MonoBehaviour
         {
             outstandingCalls--;
         }
-
-        return;
     }
 }

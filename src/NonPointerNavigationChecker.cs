@@ -54,10 +54,8 @@ using UnityEngine.EventSystems;
 				return;
 
 			var selected = EventSystem.current.currentSelectedGameObject;
-			bool shouldRefresh = false;
-
 			//#if our controller has had a directional axes pressed, and we don't have anything selected, try to select something!
-			shouldRefresh = selected == null && (Input.GetAxisRaw("Horizontal") != 0 || Input.GetAxisRaw("Vertical") != 0);
+			bool shouldRefresh = selected == null && (Input.GetAxisRaw("Horizontal") != 0 || Input.GetAxisRaw("Vertical") != 0);
 
 
 			if(shouldRefresh)

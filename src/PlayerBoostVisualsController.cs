@@ -75,8 +75,7 @@ public class PlayerBoostVisualsController : MonoBehaviour, IPlayerController
 
 	private void HandleBoostStarted(PlayerBoostController booster)
 	{
-		TrailRenderer[] trails = this.Trails;
-		foreach (TrailRenderer trail in trails)
+		foreach (TrailRenderer trail in Trails)
 		{
 			if (trail)
 			{
@@ -87,8 +86,7 @@ public class PlayerBoostVisualsController : MonoBehaviour, IPlayerController
 
 	private void HandleBoostEnded(PlayerBoostController booster)
 	{
-		TrailRenderer[] trails = this.Trails;
-		foreach (TrailRenderer trail in trails)
+		foreach (TrailRenderer trail in Trails)
 		{
 			if (trail)
 			{

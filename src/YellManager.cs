@@ -39,7 +39,7 @@ public class YellManager : MonoBehaviour
         if (yellObject == null || trans == null)
             return;
 
-        YellObject yellObj = (YellObject)Instantiate(yellObject);
+        YellObject yellObj = Instantiate(yellObject);
         yellObj.transform.SetParent(trans);
         yellObj.transform.localScale = Vector3.one;
         yellObj.transform.localPosition = new Vector3(0, 150, 0);
@@ -49,16 +49,16 @@ public class YellManager : MonoBehaviour
         {
             case YellManager.Type.Neg:
                 // Random.Range(1, 6) on ints excludes 6, so keys run from "-01" to "-05".
-                key = "Yell-Neg-" + "0" + Mathf.RoundToInt(UnityEngine.Random.Range(1, 6)).ToString();
+                key = "Yell-Neg-" + "0" + UnityEngine.Random.Range(1, 6).ToString();
                 break;
             case YellManager.Type.PosLow:
-                key = "Yell-Pos-low-" + "0" + Mathf.RoundToInt(UnityEngine.Random.Range(1, 6)).ToString();
+                key = "Yell-Pos-low-" + "0" + UnityEngine.Random.Range(1, 6).ToString();
                 break;
             case YellManager.Type.PosMid:
-                key = "Yell-Pos-mid-" + "0" + Mathf.RoundToInt(UnityEngine.Random.Range(1, 6)).ToString();
+                key = "Yell-Pos-mid-" + "0" + UnityEngine.Random.Range(1, 6).ToString();
                 break;
             case YellManager.Type.PosHi:
-                key = "Yell-Pos-high-" + "0" + Mathf.RoundToInt(UnityEngine.Random.Range(1, 6)).ToString();
+                key = "Yell-Pos-high-" + "0" + UnityEngine.Random.Range(1, 6).ToString();
                 break;
             default:
                 break;

@@ -47,8 +47,7 @@ namespace MixpanelAPI
 				main["properties"][pair.Key] = pair.Value;
 			}
 			
-			string output = main.ToJSON(0);
-			return output;
+			return main.ToJSON(0);
 		}
 	}
 }

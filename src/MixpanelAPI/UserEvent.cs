@@ -53,8 +53,7 @@ namespace MixpanelAPI
 			// The operation (for example "$set") becomes a top-level key holding its JSON object.
 			main[operation.Key] = operation.Value;
 			
-			string output = main.ToJSON(0);
-			return output;
+			return main.ToJSON(0);
 		}
 	}
 }
