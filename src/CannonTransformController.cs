@@ -15,9 +15,9 @@ public class CannonTransformController : MonoBehaviour, ICannonController
     public float horizontalInputSpeed = 10;
     public float verticalInputSpeed = 10;
 
-    [Header("Rotation"), Range(0, 2 * 60)]
+    [Header("Rotation"), Range(0, 120)]
     public float rotateLeftMaxAngle = 90;
-    [Range(0, 2 * 60)]
+    [Range(0, 120)]
     public float rotateRightMaxAngle = 90;
     [Range(0, 90)]
     public float rotateUpMaxAngle = 45;

@@ -212,7 +212,7 @@ public class GameLevelManager : MonoBehaviour
         Type collEnumType = null;
         // Relies on the arenas being declared in play order, so the next enum value is the next
         // level.
-        CF_GameArenas levelToUnlock = (CF_GameArenas) (GameLevel.Selected.Level + 1);
+        CF_GameArenas levelToUnlock = GameLevel.Selected.Level + 1;
         Cutscenes cutsceneToPlay = Cutscenes.Intro;
         switch (GameLevel.Selected.Level) {
             case CF_GameArenas.SpanishArena :
@@ -283,7 +283,7 @@ public class GameLevelManager : MonoBehaviour
             }
 
             if (!cutsceneShown) {
-                GameProgress.SetVariable(CF_GameProgression.UnlockedState + levelToUnlock.ToString(), 5f);
+                GameProgress.SetVariable(CF_GameProgression.UnlockedState + levelToUnlock.ToString(), (float)UnlockedStates.NewlyUnlocked);
                 if (!cutsceneShown) {
                     GameProgress.SetVariable(CF_GameProgression.CutsceneShown + cutsceneToPlay.ToString(), true);
                 }

@@ -113,7 +113,7 @@ public class ResultsPanel : IPanel
 		{
 			CF_Characters unlockableCharacter = (CF_Characters)((int)GameLevel.Selected.Level+1);
 
-			UnlockedStates unlockableState = (UnlockedStates)GameProgress.GetVariable<int>(CF_GameProgression.UnlockedState.ToString()+unlockableCharacter.ToString(), 0, SaveDepth.Slot);
+			UnlockedStates unlockableState = (UnlockedStates)GameProgress.GetVariable<int>(CF_GameProgression.UnlockedState.ToString()+unlockableCharacter.ToString(), (int)UnlockedStates.Locked, SaveDepth.Slot);
 			if(unlockableState == UnlockedStates.Locked)
 			{
 				// Stored as a float although read back as an int, and only when the state is still
